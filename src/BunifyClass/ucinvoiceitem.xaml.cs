@@ -62,6 +62,16 @@ namespace ProSale.BunifyClass
 
         }
 
+        private static T FindParent<T>(DependencyObject child) where T : DependencyObject
+        {
+            DependencyObject parent = System.Windows.Media.VisualTreeHelper.GetParent(child);
+            while (parent != null && !(parent is T))
+            {
+                parent = System.Windows.Media.VisualTreeHelper.GetParent(parent);
+            }
+            return parent as T;
+        }
+
   
     }
 }

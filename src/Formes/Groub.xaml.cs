@@ -79,8 +79,8 @@ namespace ProSale.Formes
             }
             else
             {
-                // DeleteGroup takes the id as text, unlike UpdateGroup which takes the int.
-                data.DeleteGroup(l_Id.ToString());
+                // DeleteGroup looks the group up by its name, unlike UpdateGroup which takes the id.
+                data.DeleteGroup((listView1.SelectedItem as Groupp.Group)?.NameGroup);
                 data.selectAllGroupsToListView(listView1);
                 tb_Group.Text = string.Empty;
                 l_Id = 0;

@@ -113,8 +113,8 @@ namespace ProSale.Formes
         }
 
         /// <summary>
-        /// Accepts only a JPEG of exactly 540 by 200 pixels and stores it as logo plus its original
-        /// extension in C:\ProSale\Photo.
+        /// Accepts only a JPEG of exactly 540 by 200 pixels and stores it as logo.jpg, the file the
+        /// receipts print, in C:\ProSale\Photo.
         /// </summary>
         private void b_Image_Click(object sender, RoutedEventArgs e)
         {
@@ -145,21 +145,20 @@ namespace ProSale.Formes
                     if (imgWidth != 540 || imgHeight != 200)
                     {
                         MessageBox.Show($"عذراً، أبعاد الصورة غير مطابقة للشروط!\n\n" +
-                                        $"الأبعاد المطلوبة: 270 × 80 بكسل.\n" +
+                                        $"الأبعاد المطلوبة: 540 × 200 بكسل.\n" +
                                         $"أبعاد صورتك الحالية: {imgWidth} × {imgHeight} بكسل.",
                                         "خطأ في أبعاد الصورة", MessageBoxButton.OK, MessageBoxImage.Warning);
                         return; // يخرج من الدالة فوراً ولا يحفظ الصورة
                     }
-                    // Removes the old logo.jpg before the copy, so a .jpeg upload does not leave
-                    // the earlier .jpg beside it.
+                    // Removes the old logo.jpg before the copy; a .jpeg upload is saved as logo.jpg
+                    // too.
                     if (File.Exists("C:\\ProSale\\Photo\\logo.jpg"))
                     {
                         File.Delete("C:\\ProSale\\Photo\\logo.jpg");
                     }
                     // 4. في حالة كانت الأبعاد صحيحة، نقوم بتجهيز النسخ وتغيير الاسم
-                    string extension = Path.GetExtension(sourcePath);
                     string targetName = "logo";
-                    string fileName = targetName + extension;
+                    string fileName = targetName + ".jpg";
 
                     // The second path is rooted, so Path.Combine returns it and the base directory
                     // is ignored.

@@ -25,10 +25,10 @@ internal class BackItem
         public string Day { get; set; }// التاريخ
     }
     /// <summary>
-    /// Shared connection mode lets this class and BayGoodes open the same file, one short-lived
-    /// connection per call.
+    /// Shared connection mode lets this class and the other data classes open the same file, with
+    /// the same password, one short-lived connection per call.
     /// </summary>
-    public string dbPath = $"Filename=C:\\ProSale\\IT\\ITM.db;Password=DB_PASSWORD_PLACEHOLDER;Connection=shared";
+    public string dbPath = $"Filename=C:\\ProSale\\IT\\ITM.db;Password=YOUR_DB_PASSWORD;Connection=shared";
 
  
     /// <summary>
@@ -118,12 +118,7 @@ internal class BackItem
                 // The whole query runs before the ListView is touched, and the database is closed
                 // before the list is shown.
                 var types = typesCol.Find(x => x.Day.Contains(searchTerm)).ToList();
-                foreach (var type in types)
-                {
-                    // Inside the loop this sets the same list once per row. With no matches the
-                    // ListView keeps its previous contents.
-                    listView1.ItemsSource = types;
-                }
+                listView1.ItemsSource = types;
             }
         }
         catch (Exception ex)
@@ -144,10 +139,7 @@ internal class BackItem
                 var typesCol = db.GetCollection<HeadFatoraBack>("HeadFatoraBackDB", BsonAutoId.Int32);
                 // The Where runs in memory after the database query on IdHeade.
                 var types = typesCol.Find(x => x.IdHeade.Contains(namber)).Where(m => m.Day.Contains(searchTerm)).ToList();
-                foreach (var type in types)
-                {
-                    listView1.ItemsSource = types;
-                }
+                listView1.ItemsSource = types;
             }
         }
         catch (Exception ex)
@@ -171,10 +163,7 @@ internal class BackItem
                     Query.Between("Day", fromDate, toDate)
                 ).ToList();
 
-                foreach (var type in results)
-                {
-                    listView1.ItemsSource = results;
-                }
+                listView1.ItemsSource = results;
             }
         }
         catch (Exception ex)
@@ -312,10 +301,7 @@ internal class BackItem
             {
                 var typesCol = db.GetCollection<ItemGoodBack>("ItemGoodBackDB", BsonAutoId.Int32);
                 var types = typesCol.Find(x => x.IdHead.Contains(searchTerm) && x.DayItem.Contains(day)).ToList();
-                foreach (var type in types)
-                {
-                    listView1.ItemsSource = types;
-                }
+                listView1.ItemsSource = types;
             }
         }
         catch (Exception ex)

@@ -25,9 +25,9 @@ internal class BayGoodes
         public string BayPrice { get; set; }// سعر الشراء
     }
     /// <summary>
-    /// Same file and password as BackItem.
+    /// Same file and password as every data class of the program.
     /// </summary>
-    private string dbPath = $"Filename=C:\\ProSale\\IT\\ITM.db;Password=DB_PASSWORD_PLACEHOLDER;Connection=shared";
+    private string dbPath = $"Filename=C:\\ProSale\\IT\\ITM.db;Password=YOUR_DB_PASSWORD;Connection=shared";
 
     public void CreateBayList()
     {
@@ -153,10 +153,7 @@ internal class BayGoodes
             {
                 var typesCol = db.GetCollection<HeadFatora>("HeadFatoraDB", BsonAutoId.Int32);
                 var types = typesCol.Find(x => x.Day.Contains(searchTerm)).ToList();
-                foreach (var type in types)
-                {
-                    listView1.ItemsSource = types;
-                }
+                listView1.ItemsSource = types;
             }
         }
         catch (Exception ex)
@@ -173,10 +170,7 @@ internal class BayGoodes
             {
                 var typesCol = db.GetCollection<HeadFatora>("HeadFatoraDB", BsonAutoId.Int32);
                 var types = typesCol.Find(x => x.IdHeade.Contains(namber)).Where(m => m.Day.Contains(searchTerm)).ToList();
-                foreach (var type in types)
-                {
-                    listView1.ItemsSource = types;
-                }
+                listView1.ItemsSource = types;
             }
         }
         catch (Exception ex)
@@ -199,10 +193,7 @@ internal class BayGoodes
                     Query.Between("Day", fromDate, toDate)
                 ).ToList();
 
-                foreach (var type in results)
-                {
-                    listView1.ItemsSource = results;
-                }
+                listView1.ItemsSource = results;
             }
         }
         catch (Exception ex)
@@ -311,10 +302,7 @@ internal class BayGoodes
             {
                 var typesCol = db.GetCollection<ItemGood>("ItemGoodDB", BsonAutoId.Int32);
                 var types = typesCol.Find(x => x.IdHead.Contains(searchTerm) && x.DayItem.Contains(day)).ToList();
-                foreach (var type in types)
-                {
-                    listView1.ItemsSource = types;
-                }
+                listView1.ItemsSource = types;
             }
         }
         catch (Exception ex)
@@ -334,10 +322,7 @@ internal class BayGoodes
             {
                 var typesCol = db.GetCollection<ItemGood>("ItemGoodDB", BsonAutoId.Int32);
                 var types = typesCol.FindAll().ToList();
-                foreach (var type in types)
-                {
-                    listView1.ItemsSource = types;
-                }
+                listView1.ItemsSource = types;
             }
         }
         catch (Exception ex)

@@ -163,11 +163,7 @@ namespace ProSale.ItemClass
                     var allGroup = GRCol.FindAll().ToList();
 
                     // عرض البيانات في ListView
-                    foreach (var group in allGroup)
-                    {
-                       
-                        listView1.ItemsSource = allGroup;
-                    }
+                    listView1.ItemsSource = allGroup;
 
                    
                 }

@@ -1,6 +1,6 @@
 using BuniflyClass.CustomControls.RJControls;
 using LiteDB;
-using ProSale.BayGoodes;
+using static ProSale.ItemClass.BayGoodes;
 using ProSale.BunifyClass;
 using System;
 using System.Collections.Generic;
@@ -649,6 +649,18 @@ namespace ProSale.ItemClass
             }
         }
 
+        /// <summary>
+        /// The item behind a cashier's item button, whose Tag holds the Id. Null for an unknown id.
+        /// </summary>
+        public Materialesitem GetItemById(int id)
+        {
+            using (var db = new LiteDatabase(dbPath))
+            {
+                var col = db.GetCollection<Materialesitem>("MaterialesDB");
+                return col.FindById(id);
+            }
+        }
+
         public string[] GetItemNames()
         {
             using (var db = new LiteDatabase(dbPath))
@@ -692,8 +704,7 @@ namespace ProSale.ItemClass
         public void RefreshShortageAlerts(ListView lvShortages)
         {
             var lowItems = GetLowStockItems();
-            // The list is only cleared here. The low-stock result above is not placed into it.
-            lvShortages.Items.Clear();
+            lvShortages.ItemsSource = lowItems;
         }
 
         public void RefreshShortageNamber(TextBlock lblCount)

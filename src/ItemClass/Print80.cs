@@ -1,8 +1,7 @@
-using BayGoodes;
+using static ProSale.ItemClass.BayGoodes;
 using LiteDB;
 using ProSale.BunifyClass;
 using ProSale.Formes;
-using ProSale.Models;
 using System;
 using System.Globalization;
 using System.IO;
@@ -15,7 +14,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Microsoft.Win32;
 using ZXing;
-using ZXing.Windows.Compatibility;
 using Path = System.IO.Path;
 
 namespace ProSale.ItemClass

@@ -190,7 +190,10 @@ namespace ProSale.Formes
                 CustomSnackbar.ShowMessage("الفاتورة فارغة", Brushes.Red);
                 return;
             }
-            g_Payment.Children.Add(new ucPaymentPage(this));
+            ucPaymentPage page = new ucPaymentPage(this);
+            g_Payment.Children.Add(page);
+            // The page's F5 and calculator keys work where the focus is inside it.
+            page.tb_PaidInput.Focus();
         }
 
         private void b_Return_Click(object sender, RoutedEventArgs e)

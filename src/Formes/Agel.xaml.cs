@@ -88,6 +88,12 @@ namespace ProSale.Formes
                 CustomSnackbar.ShowMessage("الرجاء تحديد مادة", Brushes.Red);
                 return;
             }
+            // The same fields the add path requires may not be emptied by an update.
+            if (tb_Name.Text == string.Empty || tb_Phone.Text == string.Empty || tb_TotalAgel.Text == string.Empty)
+            {
+                CustomSnackbar.ShowMessage("الرجاء ملاء الحقول", Brushes.Red);
+                return;
+            }
             agel.UpdateItem(l_ID, tb_Name.Text.Trim(), tb_Phone.Text.Trim(), tb_TotalAgel.Text.Trim(), datetaime);
             clear();
             agel.selectAllAgel(listView1);

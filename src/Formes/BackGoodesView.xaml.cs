@@ -117,9 +117,9 @@ namespace ProSale.Formes
                     nameItem = name;
 
                     string qtyRaw = type.GetProperty("Quaintity")?.GetValue(dynamicItem, null)?.ToString() ?? "0";
-                    // The price is rounded to a whole number with group separators before it is
+                    // The price is checked as a number and kept with its fraction before it is
                     // parsed into itemPrice.
-                    string rawPrice = decimal.Parse(type.GetProperty("Priece")?.GetValue(dynamicItem, null)?.ToString() ?? "0").ToString("#,0");
+                    string rawPrice = decimal.Parse(type.GetProperty("Priece")?.GetValue(dynamicItem, null)?.ToString() ?? "0").ToString();
 
                     double.TryParse(qtyRaw,out maxQty);
                     double.TryParse(rawPrice, out itemPrice);
@@ -207,7 +207,8 @@ namespace ProSale.Formes
             {
                
                 // تسجيل رأس فاتورة المرتجع في قاعدة البيانات
-                back.Inserthead(l_TotalCasher.Text, ma, dayTime, l_idhead.Text);
+                // The head total is the cart's sum as a plain number, not the rounded display text.
+                back.Inserthead(returnCartList.Sum(x => x.Total).ToString(), ma, dayTime, l_idhead.Text);
 
                 // تسجيل وتحديث كميات تفاصيل المواد في المخزن الداخلي
                 foreach (var tmpItem in returnCartList)
@@ -429,16 +430,23 @@ namespace ProSale.Formes
 
         private void Print57()
         {
-            DrawingVisual drawingVisual = new DrawingVisual();
-            using (DrawingContext dc = drawingVisual.RenderOpen())
+            try
             {
-                Print57 prinT = new Print57();
-                prinT.PrintListView57Back(dc, l_idhead.Text, l_TotalCasher.Text, listView3, ma);
+                DrawingVisual drawingVisual = new DrawingVisual();
+                using (DrawingContext dc = drawingVisual.RenderOpen())
+                {
+                    Print57 prinT = new Print57();
+                    prinT.PrintListView57Back(dc, l_idhead.Text, l_TotalCasher.Text, listView3, ma);
+                }
+                // As at 80 mm, a print error is caught here, after the return has been saved, so
+                // the cart is still cleared and the id advanced.
+                PrintDialog printDialog = new PrintDialog();
+                printDialog.PrintVisual(drawingVisual, "طباعة فاتورة 57 ملم");
             }
-            // The 57 mm print has no handler of its own, so an error here reaches the confirm
-            // handler's catch after the return has already been saved.
-            PrintDialog printDialog = new PrintDialog();
-            printDialog.PrintVisual(drawingVisual, "طباعة فاتورة 57 ملم");
+            catch (Exception ex)
+            {
+                MessageBox.Show("خطأ أثناء الطباعة: " + ex.Message);
+            }
         }
     }
 }

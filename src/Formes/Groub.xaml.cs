@@ -34,9 +34,8 @@ namespace ProSale.Formes
 
         private void b_Add_Click(object sender, RoutedEventArgs e)
         {
-            // Only an exactly empty box is rejected; spaces alone pass this check and are trimmed
-            // to an empty name before insert.
-            if (tb_Group.Text == string.Empty)
+            // A box that is empty or holds only spaces is rejected, since the name is trimmed.
+            if (tb_Group.Text.Trim() == string.Empty)
             {
                 BunifyClass.CustomSnackbar.ShowMessage("يرجى إدخال اسم المجموعة", Brushes.Red);
             }
@@ -45,6 +44,8 @@ namespace ProSale.Formes
                 data.InsertGroup(tb_Group.Text.Trim());
                 data.selectAllGroupsToListView(listView1);
                 tb_Group.Text = string.Empty;
+                // As after update and delete, no group stays picked after an add.
+                l_Id = 0;
                 // Clearing the selection here is what fires SelectionChanged with null, which the
                 // handler ignores, so the text box stays empty.
                 listView1.SelectedItem = null;

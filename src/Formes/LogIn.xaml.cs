@@ -18,10 +18,11 @@ namespace ProSale.Formes
         UsersClas user = new UsersClas();
         /// <summary>
         /// A fixed account checked before the stored users; a match opens Home directly without
-        /// going through loginshow.
+        /// going through loginshow. It is read from the settings, not the program, and with none
+        /// set it is empty, which no login can match since empty fields are refused first.
         /// </summary>
-        string nameed = "<ADMIN_USER>";
-        string pass = "<ADMIN_PASSWORD>";
+        string nameed = new Typ().GetConfig("AdminUser", "");
+        string pass = new Typ().GetConfig("AdminPassword", "");
         public static LogIn inst;
         private bool isPasswordVisible = false;
         public LogIn()

@@ -263,16 +263,23 @@ namespace ProSale.Formes
 
         private void Print57()
         {
-            DrawingVisual visual = new DrawingVisual();
-            using (DrawingContext dc = visual.RenderOpen())
+            try
             {
-                Print57 manager = new Print57();
-                // Unlike the 80 mm path, any exception here reaches the click handler uncaught.
-                manager.PrintListView57(dc, idheadd, totalhead, listView2, tiame);
+                DrawingVisual visual = new DrawingVisual();
+                using (DrawingContext dc = visual.RenderOpen())
+                {
+                    Print57 manager = new Print57();
+                    // As in the 80 mm path, any exception here is caught and shown below.
+                    manager.PrintListView57(dc, idheadd, totalhead, listView2, tiame);
 
+                }
+                PrintDialog printDialog = new PrintDialog();
+                printDialog.PrintVisual(visual, "طباعة فاتورة 57 ملم");
             }
-            PrintDialog printDialog = new PrintDialog();
-            printDialog.PrintVisual(visual, "طباعة فاتورة 57 ملم");
+            catch (Exception ex)
+            {
+                MessageBox.Show("خطأ أثناء الطباعة: " + ex.Message);
+            }
         }
     }
 }

@@ -150,9 +150,10 @@ namespace ProSale.Formes
                                         "خطأ في أبعاد الصورة", MessageBoxButton.OK, MessageBoxImage.Warning);
                         return; // يخرج من الدالة فوراً ولا يحفظ الصورة
                     }
-                    // Removes the old logo.jpg before the copy; a .jpeg upload is saved as logo.jpg
-                    // too.
-                    if (File.Exists("C:\\ProSale\\Photo\\logo.jpg"))
+                    // Removes the old logo.jpg before the copy, unless it is the chosen file itself;
+                    // a .jpeg upload is saved as logo.jpg too.
+                    if (File.Exists("C:\\ProSale\\Photo\\logo.jpg")
+                        && Path.GetFullPath(sourcePath) != Path.GetFullPath("C:\\ProSale\\Photo\\logo.jpg"))
                     {
                         File.Delete("C:\\ProSale\\Photo\\logo.jpg");
                     }

@@ -349,9 +349,9 @@ namespace ProSale.ItemClass
                         buttonX.Height = 50;
                         buttonX.Margin = new Thickness(5);
 
-                        // decimal.Parse throws on empty or non-numeric Sale text. The catch below
-                        // then stops the whole rebuild.
-                        decimal amount = decimal.Parse(member.Sale);
+                        // Empty or non-numeric Sale text shows as 0, so the rest of the items
+                        // still get their buttons.
+                        decimal.TryParse(member.Sale, out decimal amount);
                         TextBlock textBlock = new TextBlock
                         {
                             Text = member.NameItem + "\n" + amount.ToString("#,0"),
@@ -407,7 +407,7 @@ namespace ProSale.ItemClass
             {
                 using (var db = new LiteDatabase(dbPath + ";Connection=shared"))
                 {
-                    var col = db.GetCollection<Materialesitem>("MaterialesitemDB");
+                    var col = db.GetCollection<Materialesitem>("MaterialesDB");
                     var member = col.FindOne(x => x.NameItem.Trim() == name.Trim());
 
                     if (member != null)
@@ -445,9 +445,8 @@ namespace ProSale.ItemClass
                         buttonX.Height = 50;
                         buttonX.Margin = new Thickness(5);
 
-                        // As in SelectAllButtonBay, Sale text that does not parse ends the loop
-                        // with the panel only partly filled.
-                        decimal amount = decimal.Parse(member.Sale);
+                        // As in SelectAllButtonBay, Sale text that does not parse shows as 0.
+                        decimal.TryParse(member.Sale, out decimal amount);
                         TextBlock textBlock = new TextBlock
                         {
                             Text = member.NameItem + "\n" + amount.ToString("#,0"),
@@ -513,9 +512,8 @@ namespace ProSale.ItemClass
                         buttonX.Height = 50;
                         buttonX.Margin = new Thickness(5);
 
-                        // As in SelectAllButtonBay, Sale text that does not parse ends the loop
-                        // with the panel only partly filled.
-                        decimal amount = decimal.Parse(member.Sale);
+                        // As in SelectAllButtonBay, Sale text that does not parse shows as 0.
+                        decimal.TryParse(member.Sale, out decimal amount);
                         TextBlock textBlock = new TextBlock
                         {
                             Text = member.NameItem + "\n" + amount.ToString("#,0"),

@@ -248,7 +248,7 @@ namespace ProSale.ItemClass
 
 
             // ===== تنسيق المبلغ الإجمالي بفواصل =====
-            string cleaned = new string(Total.Where(c => char.IsDigit(c) || c == ',').ToArray());
+            string cleaned = new string(Total.Where(c => char.IsDigit(c) || c == ',' || c == '.').ToArray());
             // If parsing fails, for instance on an empty or all-letter Total, the caller's string
             // is printed unchanged and no currency suffix is added.
             if (decimal.TryParse(cleaned, out decimal value))
@@ -458,7 +458,7 @@ namespace ProSale.ItemClass
 
 
             // ===== تنسيق المبلغ الإجمالي بفواصل =====
-            string cleaned = new string(Total.Where(c => char.IsDigit(c) || c == ',').ToArray());
+            string cleaned = new string(Total.Where(c => char.IsDigit(c) || c == ',' || c == '.').ToArray());
             if (decimal.TryParse(cleaned, out decimal value))
             {
                 Total = value.ToString("#,0") + " د.ع";
@@ -659,9 +659,9 @@ namespace ProSale.ItemClass
 
 
             // ===== تنسيق المبلغ الإجمالي بفواصل =====
-            string cleaned = new string(Total.Where(c => char.IsDigit(c) || c == ',').ToArray());
-            // Same cleaning as the sale receipts: only digits and commas are kept. A parse failure
-            // leaves Total as passed, so the printed amount is "-" followed by the raw text.
+            string cleaned = new string(Total.Where(c => char.IsDigit(c) || c == ',' || c == '.').ToArray());
+            // Same cleaning as the sale receipts: only digits, commas and points are kept. A parse
+            // failure leaves Total as passed, so the printed amount is "-" followed by the raw text.
             if (decimal.TryParse(cleaned, out decimal value))
             {
                 Total = value.ToString("#,0") + " د.ع";

@@ -291,9 +291,9 @@ namespace ProSale.ItemClass
 
             // رسم المبلغ الاجمالي
             yOffset += 25;
-            // Only digits and commas are kept, so a currency word, spaces and any sign are dropped
-            // before parsing. For example, "15000 د.ع" becomes "15000".
-            string numericValue = new string(Total.Where(c => char.IsDigit(c) || c == ',').ToArray());
+            // Only digits, commas and points are kept, so a currency word, spaces and any sign are
+            // dropped before parsing. For example, "15000 د.ع" becomes "15000.", read as 15000.
+            string numericValue = new string(Total.Where(c => char.IsDigit(c) || c == ',' || c == '.').ToArray());
 
             // If parsing fails, for instance on an empty result, Total is printed exactly as it
             // was passed in.
@@ -564,9 +564,9 @@ namespace ProSale.ItemClass
 
             // رسم المبلغ الاجمالي
             yOffset += 25;
-            // Same cleanup as the sale receipt: only digits and commas survive before the total is
-            // parsed.
-            string numericValue = new string(Total.Where(c => char.IsDigit(c) || c == ',').ToArray());
+            // Same cleanup as the sale receipt: only digits, commas and points survive before the
+            // total is parsed.
+            string numericValue = new string(Total.Where(c => char.IsDigit(c) || c == ',' || c == '.').ToArray());
 
             if (decimal.TryParse(numericValue, out decimal value))
             {
@@ -830,7 +830,7 @@ namespace ProSale.ItemClass
             yOffset += 25;
             // The filter removes any minus sign in Total. Because of this, the return total is
             // always unsigned at this point, and the sign is added once when the line is built.
-            string numericValue = new string(Total.Where(c => char.IsDigit(c) || c == ',').ToArray());
+            string numericValue = new string(Total.Where(c => char.IsDigit(c) || c == ',' || c == '.').ToArray());
 
             if (decimal.TryParse(numericValue, out decimal value))
             {

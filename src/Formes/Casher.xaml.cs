@@ -18,7 +18,7 @@ namespace ProSale.Formes
         /// <summary>
         /// Last created cashier, through which ucPaymentPage completes the sale.
         /// </summary>
-        public static Casher Create;
+        public static Casher Instance;
         MaterialesClass materiales = new MaterialesClass();
         Groupp groupp = new Groupp();
         BayGoodes bay = new BayGoodes();
@@ -28,7 +28,7 @@ namespace ProSale.Formes
         public Casher()
         {
             InitializeComponent();
-            Create = this;
+            Instance = this;
         }
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
@@ -210,7 +210,7 @@ namespace ProSale.Formes
             var lines = sp_Invoice.Children.OfType<ucInvoiceItem>().ToList();
             string id = bay.GetNextId().ToString();
             string day = DateTime.Now.ToString("yyyy-MM-dd");
-            double.TryParse(ucPaymentPage.Create.Dicount, out double discount);
+            double.TryParse(ucPaymentPage.Instance.Dicount, out double discount);
             double net = lines.Sum(x => x.Price * x.Qty) - discount;
             bay.Inserthead(net.ToString(), discount.ToString(), day, id, lines.Sum(x => x.BayPrice * x.Qty).ToString());
             foreach (ucInvoiceItem line in lines)

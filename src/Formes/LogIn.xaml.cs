@@ -23,14 +23,14 @@ namespace ProSale.Formes
         /// </summary>
         string nameed = new Typ().GetConfig("AdminUser", "");
         string pass = new Typ().GetConfig("AdminPassword", "");
-        public static LogIn inst;
+        public static LogIn Instance;
         private bool isPasswordVisible = false;
         public LogIn()
         {
             InitializeComponent();
             // Called before any login attempt so the users store is ready when loginshow runs.
             user.firestin();
-            inst = this;
+            Instance = this;
         }
         private void Window_MouseDown(object sender, MouseButtonEventArgs e)
         {
@@ -100,10 +100,6 @@ namespace ProSale.Formes
         private void b_CloseApp_Click(object sender, RoutedEventArgs e)
         {
             Application.Current.Shutdown();
-        }
-        public void cl()
-        {
-            this.Close();
         }
 
         private void tb_UserName_KeyDown(object sender, KeyEventArgs e)

@@ -19,14 +19,13 @@ namespace ProSale.Formes
 
         TextBox lastFocusedTextBox = null;
         public string Dicount = "0";
-        public static ucPaymentPage Create;
+        public static ucPaymentPage Instance;
         public ucPaymentPage(Casher casherPage)
         {
             InitializeComponent();
             _casherPage = casherPage;
-            Create = this;
+            Instance = this;
             InitializePaymentData();
-            Create = this;
         }
         private void InitializePaymentData()
         {
@@ -136,7 +135,7 @@ namespace ProSale.Formes
             var parentContainer = this.Parent as Panel;
             if (parentContainer != null)
             {
-                Casher.Create.Focus();
+                Casher.Instance.Focus();
                 parentContainer.Children.Remove(this);
             }
         }
@@ -149,7 +148,7 @@ namespace ProSale.Formes
               
                 if (parentContainer != null)
                 {
-                    Casher.Create.Focus();
+                    Casher.Instance.Focus();
                     parentContainer.Children.Remove(this);
                 }
             }
@@ -159,14 +158,14 @@ namespace ProSale.Formes
             if (decimal.Parse(lbl_OriginalTotal.Text) <= 0)
                 return;
             btn_SaveAndPrint.Visibility = Visibility.Collapsed;
-            Casher.Create.CompletePayment();
+            Casher.Instance.CompletePayment();
            
             var parentContainer = this.Parent as Panel;
 
             if (parentContainer != null)
             {
                 btn_SaveAndPrint.Visibility = Visibility.Visible;
-                Casher.Create.Focus();
+                Casher.Instance.Focus();
                 parentContainer.Children.Remove(this);
             }
         }

@@ -59,7 +59,7 @@ namespace ProSale.ItemClass
             {
                 Home abc = new Home();
                 abc.Show();
-                LogIn.inst.cl();
+                LogIn.Instance.Close();
             }
             else
             {

@@ -18,7 +18,7 @@ namespace ProSale.Formes
         UsersClas user = new UsersClas();
         /// <summary>
         /// A fixed account checked before the stored users; a match opens Home directly without
-        /// going through loginshow. It is read from the settings, not the program, and with none
+        /// going through Login. It is read from the settings, not the program, and with none
         /// set it is empty, which no login can match since empty fields are refused first.
         /// </summary>
         string nameed = new Typ().GetConfig("AdminUser", "");
@@ -28,8 +28,8 @@ namespace ProSale.Formes
         public LogIn()
         {
             InitializeComponent();
-            // Called before any login attempt so the users store is ready when loginshow runs.
-            user.firestin();
+            // Called before any login attempt so the users store is ready when Login runs.
+            user.AddFirstUser();
             Instance = this;
         }
         private void Window_MouseDown(object sender, MouseButtonEventArgs e)
@@ -92,7 +92,7 @@ namespace ProSale.Formes
             {
                 // Trimmed values go to the user check, while the fixed-account comparison above
                 // uses untrimmed text.
-                user.loginshow(tb_UserName.Text.Trim(), currentPassword.Trim());
+                user.Login(tb_UserName.Text.Trim(), currentPassword.Trim());
 
             }
 

@@ -13,7 +13,7 @@ namespace ProSale.Formes
     /// </summary>
     public partial class Users : UserControl
     {
-        ProSale.ItemClass.UsersClas login = new ProSale.ItemClass.UsersClas();
+        ProSale.ItemClass.UsersClas users = new ProSale.ItemClass.UsersClas();
         int l_Id = 0;
         public Users()
         {
@@ -22,7 +22,7 @@ namespace ProSale.Formes
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            login.selectAll(listView1);
+            users.selectAll(listView1);
         }
 
         private void b_Add_Click(object sender, RoutedEventArgs e)
@@ -44,7 +44,7 @@ namespace ProSale.Formes
             }
             else
             {
-                login.Insert(tb_Name.Text.Trim(), tb_Password.Text.Trim(), cb_Group.Text.Trim());
+                users.Insert(tb_Name.Text.Trim(), tb_Password.Text.Trim(), cb_Group.Text.Trim());
                 ProSale.BunifyClass.CustomSnackbar.ShowMessage("تمت الاضافة", System.Windows.Media.Brushes.Green);
                 clear();
             }
@@ -54,7 +54,7 @@ namespace ProSale.Formes
         {
             if (l_Id > 0)
             {
-                login.UpdateItem(l_Id, tb_Name.Text.Trim(), tb_Password.Text.Trim(), cb_Group.Text.Trim());
+                users.UpdateItem(l_Id, tb_Name.Text.Trim(), tb_Password.Text.Trim(), cb_Group.Text.Trim());
                 ProSale.BunifyClass.CustomSnackbar.ShowMessage("تم تعديل", System.Windows.Media.Brushes.Green);
                 clear();
             }
@@ -69,7 +69,7 @@ namespace ProSale.Formes
         {
             if (l_Id > 0)
             {
-                login.DeleteItem(l_Id);
+                users.DeleteItem(l_Id);
                 clear();
             }
             else
@@ -84,7 +84,7 @@ namespace ProSale.Formes
             tb_Password.Text = string.Empty;
             cb_Group.Text = string.Empty;
             l_Id = 0;
-            login.selectAll(listView1);
+            users.selectAll(listView1);
         }
 
         private void b_Clear_Click(object sender, RoutedEventArgs e)
@@ -97,11 +97,11 @@ namespace ProSale.Formes
             if (listView1.SelectedItem != null)
             {
                 // Cast the selected item to your class
-                ProSale.ItemClass.UsersClas.log selectedSoftware =  listView1.SelectedItem as ProSale.ItemClass.UsersClas.log;
-                l_Id = selectedSoftware.Id;
-                tb_Name.Text = selectedSoftware.Username;
-                tb_Password.Text = selectedSoftware.Password;
-                cb_Group.Text = selectedSoftware.Role;
+                ProSale.ItemClass.UsersClas.User selectedUser =  listView1.SelectedItem as ProSale.ItemClass.UsersClas.User;
+                l_Id = selectedUser.Id;
+                tb_Name.Text = selectedUser.Username;
+                tb_Password.Text = selectedUser.Password;
+                cb_Group.Text = selectedUser.Role;
             }
         }
     }

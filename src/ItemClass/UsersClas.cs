@@ -16,7 +16,7 @@ namespace ProSale.ItemClass
     {
         private string dbPath = "Filename=C:\\ProSale\\IT\\ITM.db;Password=YOUR_DB_PASSWORD;Connection=shared";
 
-        public class log
+        public class User
         {
             public int Id { get; set; }
             public string Username { get; set; }
@@ -27,26 +27,26 @@ namespace ProSale.ItemClass
         /// <summary>
         /// With no user stored, stores the account that the sign-up message gives the new user.
         /// </summary>
-        public void firestin()
+        public void AddFirstUser()
         {
             using (var db = new LiteDatabase(dbPath))
             {
-                var col = db.GetCollection<log>("UsersDB", BsonAutoId.Int32);
+                var col = db.GetCollection<User>("UsersDB", BsonAutoId.Int32);
                 if (col.Count() == 0)
                 {
-                    col.Insert(new log { Username = "1", Password = "1", Role = "admin" });
+                    col.Insert(new User { Username = "1", Password = "1", Role = "admin" });
                 }
             }
         }
 
-        public void loginshow(string name, string password)
+        public void Login(string name, string password)
         {
-            log user = null;
+            User user = null;
             try
             {
                 using (var db = new LiteDatabase(dbPath))
                 {
-                    var col = db.GetCollection<log>("UsersDB", BsonAutoId.Int32);
+                    var col = db.GetCollection<User>("UsersDB", BsonAutoId.Int32);
                     user = col.FindOne(x => x.Username == name && x.Password == password);
                 }
             }
@@ -57,8 +57,8 @@ namespace ProSale.ItemClass
             }
             if (user != null)
             {
-                Home abc = new Home();
-                abc.Show();
+                Home home = new Home();
+                home.Show();
                 LogIn.Instance.Close();
             }
             else
@@ -73,8 +73,8 @@ namespace ProSale.ItemClass
             {
                 using (var db = new LiteDatabase(dbPath))
                 {
-                    var col = db.GetCollection<log>("UsersDB", BsonAutoId.Int32);
-                    col.Insert(new log { Username = name, Password = password, Role = role });
+                    var col = db.GetCollection<User>("UsersDB", BsonAutoId.Int32);
+                    col.Insert(new User { Username = name, Password = password, Role = role });
                 }
             }
             catch (Exception ex)
@@ -89,7 +89,7 @@ namespace ProSale.ItemClass
             {
                 using (var db = new LiteDatabase(dbPath))
                 {
-                    var col = db.GetCollection<log>("UsersDB", BsonAutoId.Int32);
+                    var col = db.GetCollection<User>("UsersDB", BsonAutoId.Int32);
                     var item = col.FindById(id);
                     if (item != null)
                     {
@@ -112,7 +112,7 @@ namespace ProSale.ItemClass
             {
                 using (var db = new LiteDatabase(dbPath))
                 {
-                    var col = db.GetCollection<log>("UsersDB", BsonAutoId.Int32);
+                    var col = db.GetCollection<User>("UsersDB", BsonAutoId.Int32);
                     col.Delete(id);
                 }
             }
@@ -128,7 +128,7 @@ namespace ProSale.ItemClass
             {
                 using (var db = new LiteDatabase(dbPath))
                 {
-                    var col = db.GetCollection<log>("UsersDB", BsonAutoId.Int32);
+                    var col = db.GetCollection<User>("UsersDB", BsonAutoId.Int32);
                     listView1.ItemsSource = col.FindAll().ToList();
                 }
             }

@@ -59,7 +59,7 @@ namespace ProSale.Formes
         }
         #endregion
         #region الأحداث والأزرار (Click Events)
-        private void bbb_Click(object sender, RoutedEventArgs e)
+        private void b_Menu_Click(object sender, RoutedEventArgs e)
         {
             // The target is chosen from the state before the toggle: when expanded, the sidebar
             // slides to X = 180, otherwise back to 0.
@@ -78,77 +78,77 @@ namespace ProSale.Formes
         /// Every menu handler clears mainGrid first so only one page, the new one, is shown;
         /// overlays added by NavigateToPage are dropped too.
         /// </summary>
-        private void b2bb_Click(object sender, RoutedEventArgs e)
+        private void b_Materiales_Click(object sender, RoutedEventArgs e)
         {
-            Materiales abc = new Materiales();
+            Materiales page = new Materiales();
             mainGrid.Children.Clear();
-            mainGrid.Children.Add(abc);
+            mainGrid.Children.Add(page);
         }
 
         private void b_Agel_Click(object sender, RoutedEventArgs e)
         {
-            Agel abc = new Agel();
+            Agel page = new Agel();
             mainGrid.Children.Clear();
-            mainGrid.Children.Add(abc);
+            mainGrid.Children.Add(page);
         }
 
         private void b_Users_Click(object sender, RoutedEventArgs e)
         {
-            Users abc = new Users();
+            Users page = new Users();
             mainGrid.Children.Clear();
-            mainGrid.Children.Add(abc);
+            mainGrid.Children.Add(page);
         }
 
         // الحدث الجديد الخاص بمديول الكاشير
         private void b_Casher_Click(object sender, RoutedEventArgs e)
         {
-            Casher abc = new Casher();
+            Casher page = new Casher();
             mainGrid.Children.Clear();
-            mainGrid.Children.Add(abc);
-            abc.Focus(); // لضمان التركيز على نقطة الباركود
+            mainGrid.Children.Add(page);
+            page.Focus(); // لضمان التركيز على نقطة الباركود
         }
 
         private void b_PrintLabel_Click(object sender, RoutedEventArgs e)
         {
-            PrintLabelView abc = new PrintLabelView();
+            PrintLabelView page = new PrintLabelView();
             mainGrid.Children.Clear();
-            mainGrid.Children.Add(abc);
+            mainGrid.Children.Add(page);
         }
 
         private void b_Replesmant_Click(object sender, RoutedEventArgs e)
         {
-            Replase abc = new Replase();
+            Replase page = new Replase();
             mainGrid.Children.Clear();
-            mainGrid.Children.Add(abc);
+            mainGrid.Children.Add(page);
         }
         private void b_ShowBack_Click(object sender, RoutedEventArgs e)
         {
-            ShowBack abc = new ShowBack();
+            ShowBack page = new ShowBack();
             mainGrid.Children.Clear();
-            mainGrid.Children.Add(abc);
+            mainGrid.Children.Add(page);
         }
         private void b_Setting_Click(object sender, RoutedEventArgs e)
         {
-            Setting abc = new Setting();
+            Setting page = new Setting();
             mainGrid.Children.Clear();
-            mainGrid.Children.Add(abc);
+            mainGrid.Children.Add(page);
         }
 
         private void b_Home_Click(object sender, RoutedEventArgs e)
         {
-            Home2 abc = new Home2();
+            Home2 page = new Home2();
             mainGrid.Children.Clear();
-            mainGrid.Children.Add(abc);
+            mainGrid.Children.Add(page);
         }
         /// <summary>
         /// Public way for other screens to return to the dashboard, same as pressing the home
         /// button.
         /// </summary>
-        public void ho()
+        public void ShowDashboard()
         {
-            Home2 abc = new Home2();
+            Home2 page = new Home2();
             mainGrid.Children.Clear();
-            mainGrid.Children.Add(abc);
+            mainGrid.Children.Add(page);
         }
 
         /// <summary>
@@ -168,8 +168,8 @@ namespace ProSale.Formes
             }
             else
             {
-                LogIn abc = new LogIn();
-                abc.Show();
+                LogIn logIn = new LogIn();
+                logIn.Show();
             }
         }
 
@@ -179,8 +179,8 @@ namespace ProSale.Formes
         /// </summary>
         private void TextBlock_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            ShowLimite sh = new ShowLimite();
-            sh.Show();
+            ShowLimite showLimite = new ShowLimite();
+            showLimite.Show();
         }
         #endregion
     }

@@ -21,8 +21,8 @@ namespace ProSale.Formes
         /// going through Login. It is read from the settings, not the program, and with none
         /// set it is empty, which no login can match since empty fields are refused first.
         /// </summary>
-        string nameed = new Typ().GetConfig("AdminUser", "");
-        string pass = new Typ().GetConfig("AdminPassword", "");
+        string adminUser = new Typ().GetConfig("AdminUser", "");
+        string adminPassword = new Typ().GetConfig("AdminPassword", "");
         public static LogIn Instance;
         private bool isPasswordVisible = false;
         public LogIn()
@@ -81,10 +81,10 @@ namespace ProSale.Formes
             {
                 BunifyClass.CustomSnackbar.ShowMessage("الرجاء إدخال كلمة المرور", Brushes.Red);
             }
-            else if (tb_UserName.Text == nameed && currentPassword == pass)
+            else if (tb_UserName.Text == adminUser && currentPassword == adminPassword)
             {
-                Home abc = new Home();
-                abc.Show();
+                Home home = new Home();
+                home.Show();
                 this.Close();
 
             }
@@ -123,10 +123,10 @@ namespace ProSale.Formes
 
         private async void TextBlock_MouseEnter(object sender, MouseEventArgs e)
         {
-            EmailService ma = new EmailService();
+            EmailService email = new EmailService();
             // Shows 1 when an internet connection is detected and 2 otherwise.
-            bool ise = await ma.IsInternetAvailableAsync();
-            if (ise == true)
+            bool isOnline = await email.IsInternetAvailableAsync();
+            if (isOnline == true)
             {
                 MessageBox.Show("1");
                 

@@ -217,7 +217,7 @@ namespace ProSale.Formes
                     back.InserItemGood(tmpItem.Name, tmpItem.Quantity.ToString(),tmpItem.Price.ToString(), tmpItem.Total.ToString(), l_idhead.Text, dayTime);
 
                     // 2. إضافة الكمية الراجعة لرصيد المادة في شاشة المخزن
-                    material.ExByName(tmpItem.Name, tmpItem.Quantity);
+                    material.IncrementByName(tmpItem.Name, tmpItem.Quantity);
                 }
 
                 // فحص نظام الطباعة وطباعة إيصال المرتجع

@@ -40,7 +40,7 @@ internal class BackItem
         {
             using (var db = new LiteDatabase(dbPath))
             {
-                var typesCol = db.GetCollection<HeadFatoraBack>("HeadFatoraBackDB", BsonAutoId.Int32);
+                var col = db.GetCollection<HeadFatoraBack>("HeadFatoraBackDB", BsonAutoId.Int32);
             }
         }
         catch (Exception ex)
@@ -59,7 +59,7 @@ internal class BackItem
         {
             using (var db = new LiteDatabase(dbPath))
             {
-                var typesCol = db.GetCollection<HeadFatoraBack>("HeadFatoraBackDB", BsonAutoId.Int32);
+                var col = db.GetCollection<HeadFatoraBack>("HeadFatoraBackDB", BsonAutoId.Int32);
                 var newHeadFatoraBack = new HeadFatoraBack
                 {
                     Total = total,
@@ -67,7 +67,7 @@ internal class BackItem
                     Day = datTime,
                     IdHeade = idhead
                 };
-                typesCol.Insert(newHeadFatoraBack);
+                col.Insert(newHeadFatoraBack);
             }
         }
         catch (Exception ex)
@@ -114,11 +114,11 @@ internal class BackItem
         {
             using (var db = new LiteDatabase(dbPath))
             {
-                var typesCol = db.GetCollection<HeadFatoraBack>("HeadFatoraBackDB", BsonAutoId.Int32);
+                var col = db.GetCollection<HeadFatoraBack>("HeadFatoraBackDB", BsonAutoId.Int32);
                 // The whole query runs before the ListView is touched, and the database is closed
                 // before the list is shown.
-                var types = typesCol.Find(x => x.Day.Contains(searchTerm)).ToList();
-                listView1.ItemsSource = types;
+                var results = col.Find(x => x.Day.Contains(searchTerm)).ToList();
+                listView1.ItemsSource = results;
             }
         }
         catch (Exception ex)
@@ -136,10 +136,10 @@ internal class BackItem
         {
             using (var db = new LiteDatabase(dbPath))
             {
-                var typesCol = db.GetCollection<HeadFatoraBack>("HeadFatoraBackDB", BsonAutoId.Int32);
+                var col = db.GetCollection<HeadFatoraBack>("HeadFatoraBackDB", BsonAutoId.Int32);
                 // The Where runs in memory after the database query on IdHeade.
-                var types = typesCol.Find(x => x.IdHeade.Contains(namber)).Where(m => m.Day.Contains(searchTerm)).ToList();
-                listView1.ItemsSource = types;
+                var results = col.Find(x => x.IdHeade.Contains(namber)).Where(m => m.Day.Contains(searchTerm)).ToList();
+                listView1.ItemsSource = results;
             }
         }
         catch (Exception ex)
@@ -158,8 +158,8 @@ internal class BackItem
         {
             using (var db = new LiteDatabase(dbPath))
             {
-                var typesCol = db.GetCollection<HeadFatoraBack>("HeadFatoraBackDB", BsonAutoId.Int32);
-                var results = typesCol.Find(
+                var col = db.GetCollection<HeadFatoraBack>("HeadFatoraBackDB", BsonAutoId.Int32);
+                var results = col.Find(
                     Query.Between("Day", fromDate, toDate)
                 ).ToList();
 
@@ -252,7 +252,7 @@ internal class BackItem
         {
             using (var db = new LiteDatabase(dbPath))
             {
-                var typesCol = db.GetCollection<ItemGoodBack>("ItemGoodBackDB", BsonAutoId.Int32);
+                var col = db.GetCollection<ItemGoodBack>("ItemGoodBackDB", BsonAutoId.Int32);
             }
         }
         catch (Exception ex)
@@ -271,8 +271,8 @@ internal class BackItem
         {
             using (var db = new LiteDatabase(dbPath))
             {
-                var typesCol = db.GetCollection<ItemGoodBack>("ItemGoodBackDB", BsonAutoId.Int32);
-                var newSize = new ItemGoodBack
+                var col = db.GetCollection<ItemGoodBack>("ItemGoodBackDB", BsonAutoId.Int32);
+                var newItem = new ItemGoodBack
                 {
                     NameItem = name,
                     Quaintity = quo,
@@ -281,7 +281,7 @@ internal class BackItem
                     IdHead = idhead,
                     DayItem = day
                 };
-                typesCol.Insert(newSize);
+                col.Insert(newItem);
             }
         }
         catch (Exception ex)
@@ -299,9 +299,9 @@ internal class BackItem
         {
             using (var db = new LiteDatabase(dbPath))
             {
-                var typesCol = db.GetCollection<ItemGoodBack>("ItemGoodBackDB", BsonAutoId.Int32);
-                var types = typesCol.Find(x => x.IdHead.Contains(searchTerm) && x.DayItem.Contains(day)).ToList();
-                listView1.ItemsSource = types;
+                var col = db.GetCollection<ItemGoodBack>("ItemGoodBackDB", BsonAutoId.Int32);
+                var results = col.Find(x => x.IdHead.Contains(searchTerm) && x.DayItem.Contains(day)).ToList();
+                listView1.ItemsSource = results;
             }
         }
         catch (Exception ex)

@@ -35,7 +35,7 @@ internal class BayGoodes
         {
             using (var db = new LiteDatabase(dbPath))
             {
-                var typesCol = db.GetCollection<HeadFatora>("HeadFatoraDB", BsonAutoId.Int32);
+                var col = db.GetCollection<HeadFatora>("HeadFatoraDB", BsonAutoId.Int32);
             }
         }
         catch (Exception ex)
@@ -99,7 +99,7 @@ internal class BayGoodes
         {
             using (var db = new LiteDatabase(dbPath))
             {
-                var typesCol = db.GetCollection<HeadFatora>("HeadFatoraDB", BsonAutoId.Int32);
+                var col = db.GetCollection<HeadFatora>("HeadFatoraDB", BsonAutoId.Int32);
                 var newHeadFatora = new HeadFatora
                 {
                     Total = total,
@@ -108,7 +108,7 @@ internal class BayGoodes
                     IdHeade = idhead,
                     BayPrice = bay
                 };
-                typesCol.Insert(newHeadFatora);
+                col.Insert(newHeadFatora);
             }
         }
         catch (Exception ex)
@@ -151,9 +151,9 @@ internal class BayGoodes
         {
             using (var db = new LiteDatabase(dbPath))
             {
-                var typesCol = db.GetCollection<HeadFatora>("HeadFatoraDB", BsonAutoId.Int32);
-                var types = typesCol.Find(x => x.Day.Contains(searchTerm)).ToList();
-                listView1.ItemsSource = types;
+                var col = db.GetCollection<HeadFatora>("HeadFatoraDB", BsonAutoId.Int32);
+                var results = col.Find(x => x.Day.Contains(searchTerm)).ToList();
+                listView1.ItemsSource = results;
             }
         }
         catch (Exception ex)
@@ -168,9 +168,9 @@ internal class BayGoodes
         {
             using (var db = new LiteDatabase(dbPath))
             {
-                var typesCol = db.GetCollection<HeadFatora>("HeadFatoraDB", BsonAutoId.Int32);
-                var types = typesCol.Find(x => x.IdHeade.Contains(namber)).Where(m => m.Day.Contains(searchTerm)).ToList();
-                listView1.ItemsSource = types;
+                var col = db.GetCollection<HeadFatora>("HeadFatoraDB", BsonAutoId.Int32);
+                var results = col.Find(x => x.IdHeade.Contains(namber)).Where(m => m.Day.Contains(searchTerm)).ToList();
+                listView1.ItemsSource = results;
             }
         }
         catch (Exception ex)
@@ -188,8 +188,8 @@ internal class BayGoodes
         {
             using (var db = new LiteDatabase(dbPath))
             {
-                var typesCol = db.GetCollection<HeadFatora>("HeadFatoraDB", BsonAutoId.Int32);
-                var results = typesCol.Find(
+                var col = db.GetCollection<HeadFatora>("HeadFatoraDB", BsonAutoId.Int32);
+                var results = col.Find(
                     Query.Between("Day", fromDate, toDate)
                 ).ToList();
 
@@ -258,7 +258,7 @@ internal class BayGoodes
         {
             using (var db = new LiteDatabase(dbPath))
             {
-                var typesCol = db.GetCollection<ItemGood>("ItemGoodDB", BsonAutoId.Int32);
+                var col = db.GetCollection<ItemGood>("ItemGoodDB", BsonAutoId.Int32);
             }
         }
         catch (Exception ex)
@@ -274,8 +274,8 @@ internal class BayGoodes
         {
             using (var db = new LiteDatabase(dbPath))
             {
-                var typesCol = db.GetCollection<ItemGood>("ItemGoodDB", BsonAutoId.Int32);
-                var newSize = new ItemGood
+                var col = db.GetCollection<ItemGood>("ItemGoodDB", BsonAutoId.Int32);
+                var newItem = new ItemGood
                 {
                     NameItem = name,
                     Quaintity = quo,
@@ -285,7 +285,7 @@ internal class BayGoodes
                     DayItem = day,
                     BuyPriceAtSale = prbay
                 };
-                typesCol.Insert(newSize);
+                col.Insert(newItem);
             }
         }
         catch (Exception ex)
@@ -300,9 +300,9 @@ internal class BayGoodes
         {
             using (var db = new LiteDatabase(dbPath))
             {
-                var typesCol = db.GetCollection<ItemGood>("ItemGoodDB", BsonAutoId.Int32);
-                var types = typesCol.Find(x => x.IdHead.Contains(searchTerm) && x.DayItem.Contains(day)).ToList();
-                listView1.ItemsSource = types;
+                var col = db.GetCollection<ItemGood>("ItemGoodDB", BsonAutoId.Int32);
+                var results = col.Find(x => x.IdHead.Contains(searchTerm) && x.DayItem.Contains(day)).ToList();
+                listView1.ItemsSource = results;
             }
         }
         catch (Exception ex)
@@ -320,9 +320,9 @@ internal class BayGoodes
         {
             using (var db = new LiteDatabase(dbPath))
             {
-                var typesCol = db.GetCollection<ItemGood>("ItemGoodDB", BsonAutoId.Int32);
-                var types = typesCol.FindAll().ToList();
-                listView1.ItemsSource = types;
+                var col = db.GetCollection<ItemGood>("ItemGoodDB", BsonAutoId.Int32);
+                var results = col.FindAll().ToList();
+                listView1.ItemsSource = results;
             }
         }
         catch (Exception ex)

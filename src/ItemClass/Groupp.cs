@@ -183,21 +183,21 @@ namespace ProSale.ItemClass
             {
                 using (var db = new LiteDatabase(dbPath))
                 {
-                    var Collection = db.GetCollection<Group>("Groups");
+                    var col = db.GetCollection<Group>("Groups");
 
-                    var query = Collection.Find(x => x.NameGroup.Contains(item));
+                    var query = col.Find(x => x.NameGroup.Contains(item));
                     var allGroups = query.ToList();
 
-                    foreach (var Group in allGroups)
+                    foreach (var group in allGroups)
                     {
                         // Tag carries the group id so the shared click handler can tell which
                         // group was pressed.
                         Button btn = new Button
                         {
-                            Tag = Group.Id,
+                            Tag = group.Id,
                             Width = 170,
                             Height = 30,
-                            Content = Group.NameGroup,
+                            Content = group.NameGroup,
                             FontFamily = new FontFamily("Calibri"),
                             FontSize = 12,
                             FontWeight = FontWeights.Bold,
@@ -257,17 +257,17 @@ namespace ProSale.ItemClass
             {
                 using (var db = new LiteDatabase(dbPath))
                 {
-                    var GroupCollection = db.GetCollection<Group>("Groups");
+                    var col = db.GetCollection<Group>("Groups");
 
-                    var allGroups = GroupCollection.FindAll().ToList();
-                    foreach (var Group in allGroups)
+                    var allGroups = col.FindAll().ToList();
+                    foreach (var group in allGroups)
                     {
                         Button btn = new Button
                         {
-                            Tag = Group.Id,
+                            Tag = group.Id,
                             Width = 155,
                             Height = 30,
-                            Content = Group.NameGroup,
+                            Content = group.NameGroup,
                             FontFamily = new FontFamily("Calibri"),
                             FontSize = 12,
                             Style = (Style)Application.Current.FindResource("RoundedButtonWithShadow"),

@@ -57,18 +57,18 @@ namespace ProSale.ItemClass
                 using (var db = new LiteDatabase(dbPath))
                 {
 
-                    var civilDefendcalss = db.GetCollection<Materialesitem>("MaterialesDB");
+                    var col = db.GetCollection<Materialesitem>("MaterialesDB");
                     // An item is rejected if either its name or its barcode is already in stock.
                     // Two items may therefore never share a name, which the name-based stock
                     // updates depend on.
-                    var existingEmployee = civilDefendcalss.FindOne(x => x.NameItem == nameitem || x.Barcod == barcod);
-                    if (existingEmployee != null)
+                    var existingItem = col.FindOne(x => x.NameItem == nameitem || x.Barcod == barcod);
+                    if (existingItem != null)
                     {
                         
                         CustomSnackbar.ShowMessage("المادة موجودة بالفعل في المخزن!", System.Windows.Media.Brushes.Red);
                         return;
                     }
-                    var newEmployee = new Materialesitem
+                    var newItem = new Materialesitem
                     {
                         Barcod = barcod,
                         NameItem = nameitem,
@@ -80,7 +80,7 @@ namespace ProSale.ItemClass
                         DateTime = time,
                         TypItem=typItem
                     };
-                    civilDefendcalss.Insert(newEmployee);
+                    col.Insert(newItem);
               CustomSnackbar.ShowMessage("تم حفظ المواد بنجاح!", System.Windows.Media.Brushes.Green);
                 }
             }
@@ -367,7 +367,6 @@ namespace ProSale.ItemClass
                         buttonX.BorderBrush = Brushes.Black;
                         buttonX.BorderThickness = new Thickness(2);
                         // إنشاء قالب مخصص للزر
-                        Style flatButtonStyle = new Style(typeof(Button));
                         ControlTemplate template = new ControlTemplate(typeof(Button));
 
                         FrameworkElementFactory border = new FrameworkElementFactory(typeof(Border));
@@ -462,7 +461,6 @@ namespace ProSale.ItemClass
                         buttonX.BorderBrush = Brushes.Black;
                         buttonX.BorderThickness = new Thickness(2);
                         // إنشاء قالب مخصص للزر
-                        Style flatButtonStyle = new Style(typeof(Button));
                         ControlTemplate template = new ControlTemplate(typeof(Button));
 
                         FrameworkElementFactory border = new FrameworkElementFactory(typeof(Border));
@@ -529,7 +527,6 @@ namespace ProSale.ItemClass
                         buttonX.BorderBrush = Brushes.Black;
                         buttonX.BorderThickness = new Thickness(2);
                         // إنشاء قالب مخصص للزر
-                        Style flatButtonStyle = new Style(typeof(Button));
                         ControlTemplate template = new ControlTemplate(typeof(Button));
 
                         FrameworkElementFactory border = new FrameworkElementFactory(typeof(Border));
@@ -574,10 +571,9 @@ namespace ProSale.ItemClass
                         if (decimal.TryParse(member.Quoantity, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal currentQuantity))
                         {
                             // تنفيذ العملية باستخدام العلامة العشرية النقطة
-                            decimal a = (decimal)amountToSubtract;
                             // Nothing keeps the result at or above zero. Selling 5 of an item with
                             // quantity "3" stores "-2", and the item then counts as low stock.
-                            decimal updatedQuantity = currentQuantity - a;
+                            decimal updatedQuantity = currentQuantity - (decimal)amountToSubtract;
                             // Dividing by this literal leaves the numeric value unchanged. Only
                             // the decimal's internal scale can be affected, and that scale shows
                             // up in the "G" string stored below.
@@ -597,7 +593,7 @@ namespace ProSale.ItemClass
                 System.Windows.MessageBox.Show("خطأ في تنقيص المخزن: " + ex.Message);
             }
         }
-        public void ExByName(string name, double amountToSubtract)
+        public void IncrementByName(string name, double amountToAdd)
         {
             try
             {
@@ -614,10 +610,9 @@ namespace ProSale.ItemClass
                         if (decimal.TryParse(member.Quoantity, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal currentQuantity))
                         {
                             // تنفيذ العملية باستخدام العلامة العشرية النقطة
-                            decimal a = (decimal)amountToSubtract;
                             // This mirrors DecrementByName but adds, which returns sold quantity
                             // to stock. For example, "3" plus 2.5 is stored as "5.5".
-                            decimal updatedQuantity = currentQuantity + a;
+                            decimal updatedQuantity = currentQuantity + (decimal)amountToAdd;
                             decimal updatedQuantitys = updatedQuantity / 1.000000000000000000000000000000000m;
 
                             member.Quoantity = updatedQuantitys.ToString("G", CultureInfo.InvariantCulture);

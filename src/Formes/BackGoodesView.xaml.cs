@@ -21,10 +21,10 @@ namespace ProSale.Formes
 
         private TextBox? lastFocusedTextBox = null;
         /// <summary>
-        /// ma and dayTime are fixed when the view is created, so a view left open past midnight
+        /// today and dayTime are fixed when the view is created, so a view left open past midnight
         /// keeps the earlier date.
         /// </summary>
-        private string ma = DateTime.Now.ToString("yyyy-MM-dd");
+        private string today = DateTime.Now.ToString("yyyy-MM-dd");
         private string dayTime = DateTime.Now.ToString("yyyy-MM-dd");
 
         // سلة استرجاع البيانات المؤقتة
@@ -41,16 +41,16 @@ namespace ProSale.Formes
         public BackGoodesView()
         {
             InitializeComponent();
-            idhe();
+            LoadNextReturnId();
         }
 
-        public void idhe()
+        public void LoadNextReturnId()
         {
           
             l_idhead.Text = back.GetNextId().ToString();
         }
 
-        // 1. تحميل تفاصيل الفاتورة الأصلية عند اختيار رقم فاتورة البيع من الأعلى
+        // تحميل تفاصيل الفاتورة الأصلية عند اختيار رقم فاتورة البيع من الأعلى
         private void listView1_SelectionChanged(object? sender, SelectionChangedEventArgs e)
         {
             if (listView1.SelectedItem == null) return;
@@ -88,7 +88,7 @@ namespace ProSale.Formes
             }
         }
 
-        // 🔥 4. زر الدخول السريع: اختيار المادة وإضافتها لسلة الاسترجاع مباشرة
+        // زر الدخول السريع: اختيار المادة وإضافتها لسلة الاسترجاع مباشرة
         private void listView2_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             if (listView2.SelectedItem == null) return;
@@ -172,8 +172,8 @@ namespace ProSale.Formes
             }
 
             // تحديث جدول سلة الاسترجاع
-            too();
-            // This runs after too() and rewrites l_TotalCasher from the cart, so the cart sum is
+            RefreshTotals();
+            // This runs after RefreshTotals() and rewrites l_TotalCasher from the cart, so the cart sum is
             // the total shown.
             RefreshReturnCartGrid();
         }
@@ -192,7 +192,7 @@ namespace ProSale.Formes
             l_TotalCasher.Text = total.ToString("#,0");
         }
 
-        // 5. زر تأكيد إرجاع الفاتورة وتحديث المخزن
+        // زر تأكيد إرجاع الفاتورة وتحديث المخزن
         private void btn_ConfirmReturn_Click(object sender, RoutedEventArgs e)
         {
             // Confirming is refused while the cart is empty, so no return head is written without
@@ -208,7 +208,7 @@ namespace ProSale.Formes
                
                 // تسجيل رأس فاتورة المرتجع في قاعدة البيانات
                 // The head total is the cart's sum as a plain number, not the rounded display text.
-                back.Inserthead(returnCartList.Sum(x => x.Total).ToString(), ma, dayTime, l_idhead.Text);
+                back.Inserthead(returnCartList.Sum(x => x.Total).ToString(), today, dayTime, l_idhead.Text);
 
                 // تسجيل وتحديث كميات تفاصيل المواد في المخزن الداخلي
                 foreach (var tmpItem in returnCartList)
@@ -244,7 +244,7 @@ namespace ProSale.Formes
                 RefreshReturnCartGrid();
                 l_TotalCasher.Text = "0";
                 // This fetches the next return id for the following return.
-                idhe();
+                LoadNextReturnId();
             }
             catch (Exception ex)
             {
@@ -339,8 +339,8 @@ namespace ProSale.Formes
 
         private void UserControl_Loaded_1(object sender, RoutedEventArgs e)
         {
-            // The invoice list loads only the sales dated on the day stored in ma.
-            bay.SearchItems(ma, listView1);
+            // The invoice list loads only the sales dated today, the day the view was created.
+            bay.SearchItems(today, listView1);
             // Each setting defaults to "0", so a missing key leaves printing off.
             if (typ.GetConfig("PrintActive", "0") == "1")
             {
@@ -382,7 +382,7 @@ namespace ProSale.Formes
             lastFocusedTextBox = sender as TextBox;
         }
 
-        public void too()
+        public void RefreshTotals()
         {
             decimal totalSum = 0;
             foreach (var item in listView1.Items)
@@ -415,8 +415,8 @@ namespace ProSale.Formes
                 DrawingVisual drawingVisual = new DrawingVisual();
                 using (DrawingContext dc = drawingVisual.RenderOpen())
                 {
-                    Print80 prinT = new Print80();
-                    prinT.PrintListview80Back(dc, l_idhead.Text, l_TotalCasher.Text, listView3, ma);
+                    Print80 printer = new Print80();
+                    printer.PrintListview80Back(dc, l_idhead.Text, l_TotalCasher.Text, listView3, today);
                 }
                 // Print errors at 80 mm are caught here, so they never stop the return from being
                 // saved or the cart from being cleared.
@@ -435,8 +435,8 @@ namespace ProSale.Formes
                 DrawingVisual drawingVisual = new DrawingVisual();
                 using (DrawingContext dc = drawingVisual.RenderOpen())
                 {
-                    Print57 prinT = new Print57();
-                    prinT.PrintListView57Back(dc, l_idhead.Text, l_TotalCasher.Text, listView3, ma);
+                    Print57 printer = new Print57();
+                    printer.PrintListView57Back(dc, l_idhead.Text, l_TotalCasher.Text, listView3, today);
                 }
                 // As at 80 mm, a print error is caught here, after the return has been saved, so
                 // the cart is still cleared and the id advanced.

@@ -17,17 +17,17 @@ namespace ProSale.Formes
         /// All date strings use "yyyy-MM-dd", the form the report and search calls receive; they
         /// must keep the same format.
         /// </summary>
-        string ToDay = DateTime.Now.ToString("yyyy-MM-dd");
-        string idheadd;
-        string tiame;
-        string totalhead;
+        string today = DateTime.Now.ToString("yyyy-MM-dd");
+        string invoiceId;
+        string invoiceDay;
+        string invoiceTotal;
 
         /// <summary>
         /// The start and end of the range both default to today, so a search before any date is
         /// picked covers just today.
         /// </summary>
-        string va = DateTime.Now.ToString("yyyy-MM-dd");
-        string vastar = DateTime.Now.ToString("yyyy-MM-dd");
+        string endDate = DateTime.Now.ToString("yyyy-MM-dd");
+        string startDate = DateTime.Now.ToString("yyyy-MM-dd");
         /// <summary>
         /// Print flags stay "0" until UserControl_Loaded reads the config, so printing does nothing
         /// if that event has not run.
@@ -50,21 +50,21 @@ namespace ProSale.Formes
             InitializeComponent();
             tp_DateStart.SelectedDate = DateTime.Now;
             dateTimePicker1.SelectedDate = DateTime.Now;
-            l_start.Text = vastar;
-            l_end.Text = va;
+            l_start.Text = startDate;
+            l_end.Text = endDate;
 
             // Runs in the constructor, after the pickers and labels are set, so the list and
             // totals show today's sales on open.
             LoadTodayData();
         }
 
-        // 1. تحميل بيانات اليوم عند فتح الشاشة
+        // تحميل بيانات اليوم عند فتح الشاشة
         private void LoadTodayData()
         {
             try
             {
-                bay.SearchItems(ToDay, listView1);
-                too();
+                bay.SearchItems(today, listView1);
+                RefreshTotals();
             }
             catch (Exception ex)
             {
@@ -72,15 +72,15 @@ namespace ProSale.Formes
             }
         }
 
-        // 2. تحديث التواريخ الممسوكة بالماوس
+        // تحديث التواريخ الممسوكة بالماوس
         private void tp_DateStart_ValueChanged(object sender, SelectionChangedEventArgs e)
         {
             // The XAML for this control wires only CalendarClosed, so the range is updated by the
             // CalendarClosed handlers below.
             if (tp_DateStart.SelectedDate.HasValue)
             {
-                vastar = tp_DateStart.SelectedDate.Value.ToString("yyyy-MM-dd");
-                l_start.Text = vastar;
+                startDate = tp_DateStart.SelectedDate.Value.ToString("yyyy-MM-dd");
+                l_start.Text = startDate;
             }
         }
 
@@ -88,18 +88,18 @@ namespace ProSale.Formes
         {
             if (dateTimePicker1.SelectedDate.HasValue)
             {
-                va = dateTimePicker1.SelectedDate.Value.ToString("yyyy-MM-dd");
-                l_end.Text = va;
+                endDate = dateTimePicker1.SelectedDate.Value.ToString("yyyy-MM-dd");
+                l_end.Text = endDate;
             }
         }
 
-        // 3. زر البحث داخل قسم الشهر
+        // زر البحث داخل قسم الشهر
         private void b_Search_Click(object sender, RoutedEventArgs e)
         {
             try
             {
-                bay.GetMonthlyReport(vastar, va, listView1);
-                too();
+                bay.GetMonthlyReport(startDate, endDate, listView1);
+                RefreshTotals();
             }
             catch (Exception ex)
             {
@@ -107,7 +107,7 @@ namespace ProSale.Formes
             }
         }
 
-        // 4. اختيار فاتورة (نظام آمن حسب أسماء الخصائص النصية)
+        // اختيار فاتورة (نظام آمن حسب أسماء الخصائص النصية)
         private void listView1_SelectedIndexChanged(object sender, SelectionChangedEventArgs e)
         {
             // These fields carry the selected invoice to the double-click and print handlers; they
@@ -116,9 +116,9 @@ namespace ProSale.Formes
             {
                 // قراءة الخصائص المتاحة بأمان من العنصر المحدد
                 object selectedItem = listView1.SelectedItem;
-                idheadd = GetPropertyValue(selectedItem, "IdHeade");
-                tiame = GetPropertyValue(selectedItem, "Day");
-                totalhead = GetPropertyValue(selectedItem, "Total");
+                invoiceId = GetPropertyValue(selectedItem, "IdHeade");
+                invoiceDay = GetPropertyValue(selectedItem, "Day");
+                invoiceTotal = GetPropertyValue(selectedItem, "Total");
             }
         }
 
@@ -129,7 +129,7 @@ namespace ProSale.Formes
                 // The panel opens before SearchGoodes runs, so it is already visible if that call
                 // throws.
                 p_Goodes.Visibility = Visibility.Visible;
-                bay.SearchGoodes(idheadd, tiame, listView2);
+                bay.SearchGoodes(invoiceId, invoiceDay, listView2);
             }
         }
 
@@ -163,10 +163,10 @@ namespace ProSale.Formes
         // الدوال المساعدة
         // ==========================================
 
-        public void too()
+        public void RefreshTotals()
         {
-            decimal allP = 0;
-            decimal BuyPrice = 0;
+            decimal totalSum = 0;
+            decimal buyTotal = 0;
 
             foreach (var item in  listView1.Items)
             {
@@ -177,14 +177,14 @@ namespace ProSale.Formes
                 if (decimal.TryParse(totalStr, out decimal totalVal) &&
                     decimal.TryParse(buyStr, out decimal buyVal))
                 {
-                    allP += totalVal;
-                    BuyPrice += buyVal;
+                    totalSum += totalVal;
+                    buyTotal += buyVal;
                 }
             }
 
             // N2 gives two decimals with group separators in the current culture.
-            tb_AllPriece.Text = allP.ToString("N2");
-            tb_BayPriece.Text = BuyPrice.ToString("N2");
+            tb_AllPriece.Text = totalSum.ToString("N2");
+            tb_BayPriece.Text = buyTotal.ToString("N2");
         }
 
         // دالة مساعدة لاستخراج القيم النصية بأمان من أي كائن Item
@@ -200,15 +200,15 @@ namespace ProSale.Formes
         private void tp_DateStart_CalendarClosed(object sender, RoutedEventArgs e)
         {
             if (!tp_DateStart.SelectedDate.HasValue) return;
-            vastar = tp_DateStart.SelectedDate.Value.ToString("yyyy-MM-dd");
-            l_start.Text = vastar;
+            startDate = tp_DateStart.SelectedDate.Value.ToString("yyyy-MM-dd");
+            l_start.Text = startDate;
         }
 
         private void dateTimePicker1_CalendarClosed(object sender, RoutedEventArgs e)
         {
             if (!dateTimePicker1.SelectedDate.HasValue) return;
-            va = dateTimePicker1.SelectedDate.Value.ToString("yyyy-MM-dd");
-            l_end.Text = va;
+            endDate = dateTimePicker1.SelectedDate.Value.ToString("yyyy-MM-dd");
+            l_end.Text = endDate;
         }
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
@@ -249,7 +249,7 @@ namespace ProSale.Formes
                 using (DrawingContext dc = visual.RenderOpen())
                 {
                     Print80 print80Manager = new Print80();
-                    print80Manager.PrintListview(dc, idheadd,totalhead, listView2,tiame);
+                    print80Manager.PrintListview(dc, invoiceId,invoiceTotal, listView2,invoiceDay);
                 }
                 // The drawing context is closed by the using block before PrintVisual, so the
                 // visual holds finished content.
@@ -270,7 +270,7 @@ namespace ProSale.Formes
                 {
                     Print57 manager = new Print57();
                     // As in the 80 mm path, any exception here is caught and shown below.
-                    manager.PrintListView57(dc, idheadd, totalhead, listView2, tiame);
+                    manager.PrintListView57(dc, invoiceId, invoiceTotal, listView2, invoiceDay);
 
                 }
                 PrintDialog printDialog = new PrintDialog();

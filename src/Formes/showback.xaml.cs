@@ -12,21 +12,21 @@ namespace ProSale.Formes
     public partial class ShowBack : UserControl
     {
         BackItem back = new BackItem();
-        string ma = DateTime.Now.ToString("yyyy-MM-dd");
-        string start = DateTime.Now.ToString("yyyy-MM-dd");
+        string endDate = DateTime.Now.ToString("yyyy-MM-dd");
+        string startDate = DateTime.Now.ToString("yyyy-MM-dd");
         /// <summary>
         /// Set on selection and read by the double-click handler to load that return's items.
         /// </summary>
-        string dayback;
-        string iback;
+        string returnDay;
+        string returnId;
 
         public ShowBack()
         {
             InitializeComponent();
             tp_DateStart.SelectedDate = DateTime.Now;
             dateTimePicker1.SelectedDate = DateTime.Now;
-            l_start.Text = start;
-            l_end.Text = ma;
+            l_start.Text = startDate;
+            l_end.Text = endDate;
             // Loads today's returns when the screen opens, since both range ends start at today.
             LoadDefaultData();
         }
@@ -36,7 +36,7 @@ namespace ProSale.Formes
             try
             {
                 // تحميل مرتجعات اليوم عند فتح الشاشة
-                back.SearchItems(ma, listView1);
+                back.SearchItems(endDate, listView1);
             }
             catch (Exception ex)
             {
@@ -48,8 +48,8 @@ namespace ProSale.Formes
         {
             if (tp_DateStart.SelectedDate.HasValue)
             {
-                start = tp_DateStart.SelectedDate.Value.ToString("yyyy-MM-dd");
-                l_start.Text = start;
+                startDate = tp_DateStart.SelectedDate.Value.ToString("yyyy-MM-dd");
+                l_start.Text = startDate;
             }
         }
 
@@ -57,8 +57,8 @@ namespace ProSale.Formes
         {
             if (dateTimePicker1.SelectedDate.HasValue)
             {
-                ma = dateTimePicker1.SelectedDate.Value.ToString("yyyy-MM-dd");
-                l_end.Text = ma;
+                endDate = dateTimePicker1.SelectedDate.Value.ToString("yyyy-MM-dd");
+                l_end.Text = endDate;
             }
         }
 
@@ -67,7 +67,7 @@ namespace ProSale.Formes
             try
             {
                 // جلب تقرير المرتجعات بين تاريخ البداية وتاريخ النهاية
-                back.GetMonthlyReport(start, ma, listView1);
+                back.GetMonthlyReport(startDate, endDate, listView1);
             }
             catch (Exception ex)
             {
@@ -82,9 +82,9 @@ namespace ProSale.Formes
                 object selectedItem = listView1.SelectedItem;
 
                 // قراءة بيانات معرف الفاتورة من العنصر المحدد
-                iback = GetPropertyValue(selectedItem, "IdHeade");
+                returnId = GetPropertyValue(selectedItem, "IdHeade");
 
-                dayback = GetPropertyValue(selectedItem, "Day");
+                returnDay = GetPropertyValue(selectedItem, "Day");
             }
         }
 
@@ -93,7 +93,7 @@ namespace ProSale.Formes
             if (listView1.SelectedItem != null)
             {
                 // جلب تفاصيل المرتجعات للفاتورة المحددة
-                back.SearchGoodes(iback, dayback, listView2);
+                back.SearchGoodes(returnId, returnDay, listView2);
                 p_Goodes.Visibility = Visibility.Visible;
             }
         }
@@ -114,19 +114,19 @@ namespace ProSale.Formes
         private void tp_DateStart_CalendarClosed(object sender, RoutedEventArgs e)
         {
             if (!tp_DateStart.SelectedDate.HasValue) return;
-            start = tp_DateStart.SelectedDate.Value.ToString("yyyy-MM-dd");
-            l_start.Text = start;
+            startDate = tp_DateStart.SelectedDate.Value.ToString("yyyy-MM-dd");
+            l_start.Text = startDate;
         }
 
         /// <summary>
-        /// This and SelectedDateChanged both update the end date; either one keeps ma and l_end
+        /// This and SelectedDateChanged both update the end date; either one keeps endDate and l_end
         /// matching the picker.
         /// </summary>
         private void dateTimePicker1_CalendarClosed(object sender, RoutedEventArgs e)
         {
             if (!dateTimePicker1.SelectedDate.HasValue) return;
-            ma = dateTimePicker1.SelectedDate.Value.ToString("yyyy-MM-dd");
-            l_end.Text = ma;
+            endDate = dateTimePicker1.SelectedDate.Value.ToString("yyyy-MM-dd");
+            l_end.Text = endDate;
         }
     }
 }

@@ -30,11 +30,11 @@ namespace ProSale.BunifyClass
         }
 
 
-        public void UpdateData(string name, double price, double qty, double prbay)
+        public void UpdateData(string name, double price, double qty, double buyPrice)
         {
             Qty = qty;
             Price = price;
-            BayPrice = prbay;
+            BayPrice = buyPrice;
 
 
             // The line total is computed in double and shown rounded to whole units with thousands
@@ -48,11 +48,11 @@ namespace ProSale.BunifyClass
         private void UserControl_MouseDown(object sender, MouseButtonEventArgs e)
         {
             // البحث عن الحاوية التي تحتوي على هذا العنصر
-            var mainWindow = FindParent<Casher>(this);
-            if (mainWindow != null)
+            var casher = FindParent<Casher>(this);
+            if (casher != null)
             {
                 // Does nothing when the item is not hosted inside a Casher window.
-                mainWindow.SelectItem(this);
+                casher.SelectItem(this);
            
             }
         }

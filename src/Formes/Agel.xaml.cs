@@ -19,7 +19,7 @@ namespace ProSale.Formes
         /// Captured once when the control is created, so every add and update made while it stays
         /// open is stamped with that day.
         /// </summary>
-        string datetaime = DateTime.Now.ToString("yyyy-MM-dd");
+        string today = DateTime.Now.ToString("yyyy-MM-dd");
         /// <summary>
         /// Zero means no entry is selected; update and delete refuse to run until a row sets it.
         /// </summary>
@@ -36,13 +36,10 @@ namespace ProSale.Formes
 
         private void tb_TotalAgel_TextChanged(object sender, TextChangedEventArgs e)
         {
-            decimal decio = 0;
             try
             {
-                decimal total = 0;
-                if (decimal.TryParse(tb_TotalAgel.Text, out decio))
+                if (decimal.TryParse(tb_TotalAgel.Text, out decimal total))
                 {
-                    total = decimal.Parse(tb_TotalAgel.Text);
                     // Setting Text re-raises this handler; the second pass parses the formatted
                     // text and writes the same string back, which stops the recursion. "#,0"
                     // rounds away any fraction, e.g. 1234567 becomes 1,234,567.
@@ -74,7 +71,7 @@ namespace ProSale.Formes
             }
             // The amount is stored as the formatted display text, separators included, not as a
             // number.
-            agel.InsertAgel(tb_Name.Text.Trim(), tb_Phone.Text.Trim(), tb_TotalAgel.Text.Trim(), datetaime);
+            agel.InsertAgel(tb_Name.Text.Trim(), tb_Phone.Text.Trim(), tb_TotalAgel.Text.Trim(), today);
             agel.selectAllAgel(listView1);
             clear();
             CustomSnackbar.ShowMessage("تمت الاضافة", Brushes.Green);
@@ -94,7 +91,7 @@ namespace ProSale.Formes
                 CustomSnackbar.ShowMessage("الرجاء ملاء الحقول", Brushes.Red);
                 return;
             }
-            agel.UpdateItem(l_ID, tb_Name.Text.Trim(), tb_Phone.Text.Trim(), tb_TotalAgel.Text.Trim(), datetaime);
+            agel.UpdateItem(l_ID, tb_Name.Text.Trim(), tb_Phone.Text.Trim(), tb_TotalAgel.Text.Trim(), today);
             clear();
             agel.selectAllAgel(listView1);
             CustomSnackbar.ShowMessage("تم التعديل", Brushes.Green);
@@ -148,12 +145,12 @@ namespace ProSale.Formes
         {
             if (listView1.SelectedItem != null)
             {
-                // Assumes every row is an AgelClass.Agel; any other item type would make l null.
-                var l = listView1.SelectedItem as AgelClass.Agel;
-                l_ID = l.Id;
-                tb_Name.Text = l.NameAgel;
-                tb_Phone.Text = l.PhoneAgel;
-                tb_TotalAgel.Text = l.TotalPriceAgel;
+                // Assumes every row is an AgelClass.Agel; any other item type would make it null.
+                var selected = listView1.SelectedItem as AgelClass.Agel;
+                l_ID = selected.Id;
+                tb_Name.Text = selected.NameAgel;
+                tb_Phone.Text = selected.PhoneAgel;
+                tb_TotalAgel.Text = selected.TotalPriceAgel;
             }
         }
 

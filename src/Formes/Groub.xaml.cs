@@ -96,9 +96,9 @@ namespace ProSale.Formes
             {
                 // Items are read late-bound, so each row object must expose Id and NameGroup or
                 // this throws at runtime.
-                dynamic listView = listView1.SelectedItem;
-                l_Id = listView.Id;
-                tb_Group.Text = listView.NameGroup;
+                dynamic selected = listView1.SelectedItem;
+                l_Id = selected.Id;
+                tb_Group.Text = selected.NameGroup;
             }
         }
 

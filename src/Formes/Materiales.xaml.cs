@@ -5,8 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using Combobox = System.Windows.Controls.ComboBox;
-using TbtxT = System.Windows.Controls.TextBox;
 
 namespace ProSale.Formes
 {
@@ -22,7 +20,7 @@ namespace ProSale.Formes
         string datetime = DateTime.Now.ToString("yyyy-MM-dd");
         Random rnd = new Random();
         string IdHeade;
-        Groub ga;
+        Groub groupWindow;
         public Materiales()
         {
             InitializeComponent();
@@ -190,23 +188,23 @@ namespace ProSale.Formes
         {
             // Keeps at most one group window: a new one is made when none exists or the old one is
             // no longer loaded, otherwise the existing one is restored and brought to front.
-            if (ga == null || !ga.IsLoaded)
+            if (groupWindow == null || !groupWindow.IsLoaded)
             {
-                ga = new Groub();
+                groupWindow = new Groub();
 
                 // Clearing the field when the window closes lets the next click create a new
                 // window.
-                ga.Closed += (s, args) => ga = null;
-                ga.Show();
+                groupWindow.Closed += (s, args) => groupWindow = null;
+                groupWindow.Show();
 
             }
             else
             {
-                if (ga.WindowState == WindowState.Minimized)
+                if (groupWindow.WindowState == WindowState.Minimized)
                 {
-                    ga.WindowState = WindowState.Normal;
+                    groupWindow.WindowState = WindowState.Normal;
                 }
-                ga.Activate();
+                groupWindow.Activate();
             }
         }
 
@@ -225,16 +223,13 @@ namespace ProSale.Formes
 
         private void tb_Bay_TextChanged(object sender, TextChangedEventArgs e)
         {
-            decimal value = 0;
             try
             {
-                decimal textNumer;
                 // Example: typing 1234567 shows 1,234,567. The "#,0" format rounds away any
                 // fraction, and text that does not parse, such as an empty box, is left as it is.
-                if (decimal.TryParse(tb_Bay.Text, out value))
+                if (decimal.TryParse(tb_Bay.Text, out decimal value))
                 {
-                    textNumer = decimal.Parse(tb_Bay.Text);
-                    tb_Bay.Text = textNumer.ToString("#,0");
+                    tb_Bay.Text = value.ToString("#,0");
                     tb_Bay.SelectionStart = tb_Bay.Text.Length;
                 }
             }
@@ -246,18 +241,15 @@ namespace ProSale.Formes
 
         private void tb_Sale_TextChanged(object sender, TextChangedEventArgs e)
         {
-            decimal value = 0;
             try
             {
-                decimal textNumer;
                 // Reformatting the text here raises TextChanged again; the second pass parses the
                 // grouped text and writes the same string, so the recursion stops. SelectionStart
                 // is moved to the end because replacing Text would otherwise put the caret at the
                 // start.
-                if (decimal.TryParse(tb_Sale.Text, out value))
+                if (decimal.TryParse(tb_Sale.Text, out decimal value))
                 {
-                    textNumer = decimal.Parse(tb_Sale.Text);
-                    tb_Sale.Text = textNumer.ToString("#,0");
+                    tb_Sale.Text = value.ToString("#,0");
                     tb_Sale.SelectionStart = tb_Sale.Text.Length;
                 }
             }

@@ -59,12 +59,10 @@ namespace ProSale.Formes
         }
         private void tb_Discount_TextChanged(object sender, TextChangedEventArgs e)
         {
-            decimal gg=0;
             try
             {
-                if (decimal.TryParse(tb_Discount.Text, out gg))
+                if (decimal.TryParse(tb_Discount.Text, out decimal parsedValue))
                 {
-                    decimal parsedValue = decimal.Parse(tb_Discount.Text);
                     tb_Discount.Text = parsedValue.ToString("#,0");
                     tb_Discount.SelectionStart = tb_Discount.Text.Length;
                 }
@@ -83,12 +81,10 @@ namespace ProSale.Formes
         }
         private void tb_PaidInput_TextChanged(object sender, TextChangedEventArgs e)
         {
-             decimal g = 0;
             try
             {
-                if (decimal.TryParse(tb_PaidInput.Text, out g))
+                if (decimal.TryParse(tb_PaidInput.Text, out decimal parsedValue))
                 {
-                    decimal parsedValue = decimal.Parse(tb_PaidInput.Text);
                     tb_PaidInput.Text = parsedValue.ToString("#,0");
                     tb_PaidInput.SelectionStart = tb_PaidInput.Text.Length;
                 }

@@ -268,7 +268,7 @@ internal class BayGoodes
     }
 
     public void InserItemGood(string name, string quo, string priece,
-         string total, string idhead, string day, string prbay)
+         string total, string idhead, string day, string buyPrice)
     {
         try
         {
@@ -283,7 +283,7 @@ internal class BayGoodes
                     TotalItem = total,
                     IdHead = idhead,
                     DayItem = day,
-                    BuyPriceAtSale = prbay
+                    BuyPriceAtSale = buyPrice
                 };
                 col.Insert(newItem);
             }

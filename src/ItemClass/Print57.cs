@@ -309,13 +309,13 @@ namespace ProSale.ItemClass
         DrawingContext drawingContext,
         string Id,
         string Total,
-        System.Windows.Controls.ListView flowLayoutPanel,
+        System.Windows.Controls.ListView listView,
         string date)
         {
             var culture = CultureInfo.GetCultureInfo("ar-IQ");
             double y = 10;
             double receiptWidth = 185;
-            double pixelsPerDip = VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip;
+            double pixelsPerDip = VisualTreeHelper.GetDpi(listView).PixelsPerDip;
 
             // الشعار
             if (logoImage != null)
@@ -399,7 +399,7 @@ namespace ProSale.ItemClass
             y += 15;
 
             // عناصر الفاتورة من ListView مباشرة
-            foreach (var item in flowLayoutPanel.Items)
+            foreach (var item in listView.Items)
             {
 
                 // Only ItemGood entries are printed. Other item types are skipped, and an empty
@@ -514,13 +514,13 @@ namespace ProSale.ItemClass
         DrawingContext drawingContext,
         string Id,
         string Total,
-        System.Windows.Controls.ListView flowLayoutPanel,
+        System.Windows.Controls.ListView listView,
         string date)
         {
             var culture = CultureInfo.GetCultureInfo("ar-IQ");
             double y = 10;
             double receiptWidth = 185;
-            double pixelsPerDip = VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip;
+            double pixelsPerDip = VisualTreeHelper.GetDpi(listView).PixelsPerDip;
 
             // الشعار
             if (logoImage != null)
@@ -604,7 +604,7 @@ namespace ProSale.ItemClass
             y += 15;
 
             // عناصر الفاتورة من ListView مباشرة
-            foreach (var item in flowLayoutPanel.Items)
+            foreach (var item in listView.Items)
             {
                 // Only ReturnItemTmp entries are printed. Any other item type is skipped.
                 if (item is ProSale.Formes.ReturnItemTmp Itemg)

@@ -179,7 +179,7 @@ namespace ProSale.ItemClass
             yOffset += 30;
             // A row of 75 vertical bars serves as a heavy divider. The thinner dash row below
             // serves as the light divider.
-            FormattedText dText = new FormattedText(
+            FormattedText barRow = new FormattedText(
                 new string('|', 75),
                 culture,
                  System.Windows.FlowDirection.LeftToRight,
@@ -188,14 +188,14 @@ namespace ProSale.ItemClass
                 System.Windows.Media.Brushes.Black,
                 VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
             );
-            drawingContext.DrawText(dText, new System.Windows.Point(5, yOffset));
+            drawingContext.DrawText(barRow, new System.Windows.Point(5, yOffset));
 
 
             //--------------------------------------
 
             // رسم النص "التفاصيل"
             yOffset += 20;
-            FormattedText Text2Name = new FormattedText(
+            FormattedText detailsTitle = new FormattedText(
                 "التفاصيل",
                 culture,
                 System.Windows.FlowDirection.RightToLeft,
@@ -204,12 +204,12 @@ namespace ProSale.ItemClass
                 System.Windows.Media.Brushes.Black,
                 VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
             );
-            drawingContext.DrawText(Text2Name, new System.Windows.Point(pagewidht - 10, yOffset));
+            drawingContext.DrawText(detailsTitle, new System.Windows.Point(pagewidht - 10, yOffset));
             //--------------------------
             yOffset += 20;
             // This dash row is drawn twice, once above and once below the column heading, so both
             // rules stay identical.
-            FormattedText d = new FormattedText(
+            FormattedText dashRow = new FormattedText(
                 new string('-', 75),
                 culture,
                  System.Windows.FlowDirection.LeftToRight,
@@ -218,7 +218,7 @@ namespace ProSale.ItemClass
                 System.Windows.Media.Brushes.Black,
                 VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
             );
-            drawingContext.DrawText(d, new System.Windows.Point(5, yOffset));
+            drawingContext.DrawText(dashRow, new System.Windows.Point(5, yOffset));
             //--------------------------------------
             yOffset += 15;
             FormattedText nameText = new FormattedText(
@@ -233,19 +233,19 @@ namespace ProSale.ItemClass
             drawingContext.DrawText(nameText, new System.Windows.Point(pagewidht - 10, yOffset));
             //--------------------------                  
             yOffset += 15;
-            drawingContext.DrawText(d, new System.Windows.Point(5, yOffset));
+            drawingContext.DrawText(dashRow, new System.Windows.Point(5, yOffset));
             // Items begin 20 units below the second dash rule. Each item takes 50 units: 20 for
             // the name line and 30 for the detail line.
             yOffset += 20;
             //========================================
-            foreach (object d1 in flowLayoutPanel.Children)
+            foreach (object row in flowLayoutPanel.Children)
             {
                 // With no matching rows, the closing bar divider is drawn right after the header,
                 // and the total still prints.
-                if (d1 is ucInvoiceItem ss)
+                if (row is ucInvoiceItem line)
                 {
-                    FormattedText nameText2 = new FormattedText(
-                              ss.l_Name.Text,
+                    FormattedText itemNameText = new FormattedText(
+                              line.l_Name.Text,
                                culture,
                               System.Windows.FlowDirection.RightToLeft,
                               ArialBold,
@@ -253,14 +253,14 @@ namespace ProSale.ItemClass
                             System.Windows.Media.Brushes.Black,
                             VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
                         );
-                    drawingContext.DrawText(nameText2, new System.Windows.Point(pagewidht - 10, yOffset));
+                    drawingContext.DrawText(itemNameText, new System.Windows.Point(pagewidht - 10, yOffset));
                     yOffset += 20;
 
                     // Quantity, unit price and line total are copied exactly as the labels show
                     // them; no number formatting is applied here.
-                    string all = $"العدد: {ss.l_Namber.Text}   المبلغ: {ss.l_Price.Text}   الاجمالي: {ss.l_total.Text}";
-                    FormattedText nameText1 = new FormattedText(
-                             all,
+                    string itemDetails = $"العدد: {line.l_Namber.Text}   المبلغ: {line.l_Price.Text}   الاجمالي: {line.l_total.Text}";
+                    FormattedText itemDetailsText = new FormattedText(
+                             itemDetails,
                                culture,
                               System.Windows.FlowDirection.RightToLeft,
                               ArialRegular,
@@ -269,13 +269,13 @@ namespace ProSale.ItemClass
                             VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
                         );
 
-                    drawingContext.DrawText(nameText1, new System.Windows.Point(pagewidht - 10, yOffset));
+                    drawingContext.DrawText(itemDetailsText, new System.Windows.Point(pagewidht - 10, yOffset));
                     yOffset += 30;
 
                 }
             }
             // رسم اكسات زائدة لتقطع الخط
-            FormattedText d5 = new FormattedText(
+            FormattedText closingBarRow = new FormattedText(
                 new string('|', 75),
                 culture,
                  System.Windows.FlowDirection.LeftToRight,
@@ -284,7 +284,7 @@ namespace ProSale.ItemClass
                 System.Windows.Media.Brushes.Black,
                 VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
             );
-            drawingContext.DrawText(d5, new System.Windows.Point(5, yOffset));
+            drawingContext.DrawText(closingBarRow, new System.Windows.Point(5, yOffset));
             //---------------------------------------------------
 
             //---------------------------------
@@ -305,7 +305,7 @@ namespace ProSale.ItemClass
             }
 
 
-            FormattedText Name2 = new FormattedText(
+            FormattedText totalText = new FormattedText(
                 "مبلغ: " + Total,
                 culture,
                 System.Windows.FlowDirection.RightToLeft,
@@ -313,9 +313,9 @@ namespace ProSale.ItemClass
                 15, System.Windows.Media.Brushes.Black,
                 VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
             );
-            drawingContext.DrawText(Name2, new System.Windows.Point(pagewidht - 10, yOffset));
+            drawingContext.DrawText(totalText, new System.Windows.Point(pagewidht - 10, yOffset));
             yOffset += 40;
-            FormattedText purches = new FormattedText(
+            FormattedText thanksText = new FormattedText(
                 "نشكركم على الشراء من محلاتنا",
                 culture,
                 System.Windows.FlowDirection.RightToLeft,
@@ -325,14 +325,14 @@ namespace ProSale.ItemClass
             );
             // With Center alignment, the x given to DrawText is the centre of the line, so
             // pagewidht / 2 = 135 centres it on the page.
-            purches.TextAlignment = System.Windows.TextAlignment.Center;
-            drawingContext.DrawText(purches, new System.Windows.Point(pagewidht / 2, yOffset));
+            thanksText.TextAlignment = System.Windows.TextAlignment.Center;
+            drawingContext.DrawText(thanksText, new System.Windows.Point(pagewidht / 2, yOffset));
             yOffset += 30;
             // This footer stamp always uses the current clock and a 24-hour format, even in the
             // list methods where the header date is supplied by the caller.
             string dateTimeText = " | " + DateTime.Now.ToString("HH:mm:ss") + " | " + DateTime.Now.ToString("yyyy-M-d");
 
-            FormattedText purches3 = new FormattedText(
+            FormattedText stampText = new FormattedText(
                 dateTimeText,
                 culture,
                 System.Windows.FlowDirection.LeftToRight,
@@ -340,11 +340,11 @@ namespace ProSale.ItemClass
                 12, System.Windows.Media.Brushes.Black,
                 VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
             );
-            purches3.TextAlignment = System.Windows.TextAlignment.Center;
-            drawingContext.DrawText(purches3, new System.Windows.Point(pagewidht / 2, yOffset));
+            stampText.TextAlignment = System.Windows.TextAlignment.Center;
+            drawingContext.DrawText(stampText, new System.Windows.Point(pagewidht / 2, yOffset));
 
             yOffset += 20;
-            FormattedText purches1 = new FormattedText(
+            FormattedText endMark = new FormattedText(
                 "- o -",
                 culture,
                 System.Windows.FlowDirection.LeftToRight,
@@ -352,8 +352,8 @@ namespace ProSale.ItemClass
                 12, System.Windows.Media.Brushes.Black,
                 VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
             );
-            purches1.TextAlignment = System.Windows.TextAlignment.Center;
-            drawingContext.DrawText(purches1, new System.Windows.Point(pagewidht / 2, yOffset));
+            endMark.TextAlignment = System.Windows.TextAlignment.Center;
+            drawingContext.DrawText(endMark, new System.Windows.Point(pagewidht / 2, yOffset));
             //============================
 
 
@@ -366,7 +366,7 @@ namespace ProSale.ItemClass
         /// </summary>
         public void PrintListview(System.Windows.Media.DrawingContext drawingContext,
             string Id, string Total,
-           System.Windows.Controls.ListView flowLayoutPanel, string date)
+           System.Windows.Controls.ListView listView, string date)
         {
             CultureInfo culture = CultureInfo.GetCultureInfo("ar-IQ");
             double yOffset = 0;
@@ -393,7 +393,7 @@ namespace ProSale.ItemClass
                 ArialBold,
                 14,
                 System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
             // Right edge at 260, the same as on the sale receipt, so all three receipt kinds line
             // up identically.
@@ -408,7 +408,7 @@ namespace ProSale.ItemClass
                 ArialBold,
                 14,
                 System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
             drawingContext.DrawText(dateLabelText, new System.Windows.Point(pagewidht - 10, yOffset));
 
@@ -420,7 +420,7 @@ namespace ProSale.ItemClass
                 ArialBold,
                 14,
                 System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
             drawingContext.DrawText(dateText, new System.Windows.Point(153, yOffset));
 
@@ -432,7 +432,7 @@ namespace ProSale.ItemClass
                 ArialBold,
                 14,
                 System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
             drawingContext.DrawText(timeLabelText, new System.Windows.Point(120, yOffset));
 
@@ -445,7 +445,7 @@ namespace ProSale.ItemClass
                 ArialBold,
                 14,
                 System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
             drawingContext.DrawText(timeText, new System.Windows.Point(10, yOffset));
 
@@ -455,44 +455,44 @@ namespace ProSale.ItemClass
 
             // رسم اكسات زائدة لتقطع الخط
             yOffset += 30;
-            FormattedText dText = new FormattedText(
+            FormattedText barRow = new FormattedText(
                 new string('|', 75),
                 culture,
                  System.Windows.FlowDirection.LeftToRight,
                  ArialRegular,
                 14,
                 System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
-            drawingContext.DrawText(dText, new System.Windows.Point(5, yOffset));
+            drawingContext.DrawText(barRow, new System.Windows.Point(5, yOffset));
 
 
             //--------------------------------------
 
             // رسم النص "التفاصيل"
             yOffset += 20;
-            FormattedText Text2Name = new FormattedText(
+            FormattedText detailsTitle = new FormattedText(
                 "التفاصيل",
                 culture,
                 System.Windows.FlowDirection.RightToLeft,
                 ArialBold,
                 14,
                 System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
-            drawingContext.DrawText(Text2Name, new System.Windows.Point(pagewidht - 10, yOffset));
+            drawingContext.DrawText(detailsTitle, new System.Windows.Point(pagewidht - 10, yOffset));
             //--------------------------
             yOffset += 20;
-            FormattedText d = new FormattedText(
+            FormattedText dashRow = new FormattedText(
                 new string('-', 75),
                 culture,
                  System.Windows.FlowDirection.LeftToRight,
                  ArialRegular,
                 14,
                 System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
-            drawingContext.DrawText(d, new System.Windows.Point(5, yOffset));
+            drawingContext.DrawText(dashRow, new System.Windows.Point(5, yOffset));
             //--------------------------------------
             yOffset += 15;
             FormattedText nameText = new FormattedText(
@@ -502,62 +502,62 @@ namespace ProSale.ItemClass
                 ArialBold,
                 14,
                 System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
             drawingContext.DrawText(nameText, new System.Windows.Point(pagewidht - 10, yOffset));
             //--------------------------                  
             yOffset += 15;
-            // Reuses the dash row d, so both rules around the heading stay the same.
-            drawingContext.DrawText(d, new System.Windows.Point(5, yOffset));
+            // Reuses dashRow, so both rules around the heading stay the same.
+            drawingContext.DrawText(dashRow, new System.Windows.Point(5, yOffset));
             yOffset += 20;
             //========================================
-            foreach (object d1 in flowLayoutPanel.Items)
+            foreach (object row in listView.Items)
             {
                 // List rows that are not ItemGood are skipped without advancing yOffset, so they
                 // leave no gap.
-                if (d1 is ItemGood ss)
+                if (row is ItemGood line)
                 {
-                    FormattedText nameText2 = new FormattedText(
-                              ss.NameItem,
+                    FormattedText itemNameText = new FormattedText(
+                              line.NameItem,
                                culture,
                               System.Windows.FlowDirection.RightToLeft,
                               ArialBold,
                                14,
                             System.Windows.Media.Brushes.Black,
-                            VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                            VisualTreeHelper.GetDpi(listView).PixelsPerDip
                         );
-                    drawingContext.DrawText(nameText2, new System.Windows.Point(pagewidht - 10, yOffset));
+                    drawingContext.DrawText(itemNameText, new System.Windows.Point(pagewidht - 10, yOffset));
                     yOffset += 20;
 
                     // Values are interpolated with their default ToString under the current
                     // culture.
-                    string all = $"العدد: {ss.Quaintity}   المبلغ: {ss.Priece}   الاجمالي: {ss.TotalItem}";
-                    FormattedText nameText1 = new FormattedText(
-                             all,
+                    string itemDetails = $"العدد: {line.Quaintity}   المبلغ: {line.Priece}   الاجمالي: {line.TotalItem}";
+                    FormattedText itemDetailsText = new FormattedText(
+                             itemDetails,
                                culture,
                               System.Windows.FlowDirection.RightToLeft,
                               ArialRegular,
                                11,
                            System.Windows.Media.Brushes.Black,
-                            VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                            VisualTreeHelper.GetDpi(listView).PixelsPerDip
                         );
 
-                    drawingContext.DrawText(nameText1, new System.Windows.Point(pagewidht - 10, yOffset));
+                    drawingContext.DrawText(itemDetailsText, new System.Windows.Point(pagewidht - 10, yOffset));
                     yOffset += 30;
 
                 }
             }
             // رسم اكسات زائدة لتقطع الخط
-            FormattedText d5 = new FormattedText(
+            FormattedText closingBarRow = new FormattedText(
                 new string('|', 75),
                 culture,
                  System.Windows.FlowDirection.LeftToRight,
                  ArialRegular,
                 14,
                 System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
-            drawingContext.DrawText(d5, new System.Windows.Point(5, yOffset));
+            drawingContext.DrawText(closingBarRow, new System.Windows.Point(5, yOffset));
             //---------------------------------------------------
 
             //---------------------------------
@@ -575,53 +575,53 @@ namespace ProSale.ItemClass
             }
 
 
-            FormattedText Name2 = new FormattedText(
+            FormattedText totalText = new FormattedText(
                 "مبلغ: " + Total,
                 culture,
                 System.Windows.FlowDirection.RightToLeft,
                 ArialBold,
                 15, System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
-            drawingContext.DrawText(Name2, new System.Windows.Point(pagewidht - 10, yOffset));
+            drawingContext.DrawText(totalText, new System.Windows.Point(pagewidht - 10, yOffset));
             yOffset += 40;
-            FormattedText purches = new FormattedText(
+            FormattedText thanksText = new FormattedText(
                 "نشكركم على الشراء من محلاتنا",
                 culture,
                 System.Windows.FlowDirection.RightToLeft,
                 ArialBold,
                 18, System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
-            purches.TextAlignment = System.Windows.TextAlignment.Center;
-            drawingContext.DrawText(purches, new System.Windows.Point(pagewidht / 2, yOffset));
+            thanksText.TextAlignment = System.Windows.TextAlignment.Center;
+            drawingContext.DrawText(thanksText, new System.Windows.Point(pagewidht / 2, yOffset));
             yOffset += 30;
             // The footer shows the printing time and date, even when the header date was passed
             // in.
             string dateTimeText = " | " + DateTime.Now.ToString("HH:mm:ss") + " | " + DateTime.Now.ToString("yyyy-M-d");
 
-            FormattedText purches3 = new FormattedText(
+            FormattedText stampText = new FormattedText(
                 dateTimeText,
                 culture,
                 System.Windows.FlowDirection.LeftToRight,
                 ArialRegular,
                 12, System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
-            purches3.TextAlignment = System.Windows.TextAlignment.Center;
-            drawingContext.DrawText(purches3, new System.Windows.Point(pagewidht / 2, yOffset));
+            stampText.TextAlignment = System.Windows.TextAlignment.Center;
+            drawingContext.DrawText(stampText, new System.Windows.Point(pagewidht / 2, yOffset));
 
             yOffset += 20;
-            FormattedText purches1 = new FormattedText(
+            FormattedText endMark = new FormattedText(
                 "- o -",
                 culture,
                 System.Windows.FlowDirection.LeftToRight,
                 ArialRegular,
                 12, System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
-            purches1.TextAlignment = System.Windows.TextAlignment.Center;
-            drawingContext.DrawText(purches1, new System.Windows.Point(pagewidht / 2, yOffset));
+            endMark.TextAlignment = System.Windows.TextAlignment.Center;
+            drawingContext.DrawText(endMark, new System.Windows.Point(pagewidht / 2, yOffset));
             //============================
 
 
@@ -633,7 +633,7 @@ namespace ProSale.ItemClass
         /// </summary>
         public void PrintListview80Back(System.Windows.Media.DrawingContext drawingContext,
             string Id, string Total,
-           System.Windows.Controls.ListView flowLayoutPanel, string date)
+           System.Windows.Controls.ListView listView, string date)
         {
             CultureInfo culture = CultureInfo.GetCultureInfo("ar-IQ");
             double yOffset = 0;
@@ -660,7 +660,7 @@ namespace ProSale.ItemClass
                 ArialBold,
                 14,
                 System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
             drawingContext.DrawText(invoiceText, new System.Windows.Point(pagewidht - 10, yOffset));
 
@@ -673,7 +673,7 @@ namespace ProSale.ItemClass
                 ArialBold,
                 14,
                 System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
             drawingContext.DrawText(dateLabelText, new System.Windows.Point(pagewidht - 10, yOffset));
 
@@ -685,7 +685,7 @@ namespace ProSale.ItemClass
                 ArialBold,
                 14,
                 System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
             // The caller's date is printed unchanged, at the same x as on the other receipts.
             drawingContext.DrawText(dateText, new System.Windows.Point(153, yOffset));
@@ -698,7 +698,7 @@ namespace ProSale.ItemClass
                 ArialBold,
                 14,
                 System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
             drawingContext.DrawText(timeLabelText, new System.Windows.Point(120, yOffset));
 
@@ -711,7 +711,7 @@ namespace ProSale.ItemClass
                 ArialBold,
                 14,
                 System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
             drawingContext.DrawText(timeText, new System.Windows.Point(10, yOffset));
 
@@ -721,44 +721,44 @@ namespace ProSale.ItemClass
 
             // رسم اكسات زائدة لتقطع الخط
             yOffset += 30;
-            FormattedText dText = new FormattedText(
+            FormattedText barRow = new FormattedText(
                 new string('|', 75),
                 culture,
                  System.Windows.FlowDirection.LeftToRight,
                  ArialRegular,
                 14,
                 System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
-            drawingContext.DrawText(dText, new System.Windows.Point(5, yOffset));
+            drawingContext.DrawText(barRow, new System.Windows.Point(5, yOffset));
 
 
             //--------------------------------------
 
             // رسم النص "التفاصيل"
             yOffset += 20;
-            FormattedText Text2Name = new FormattedText(
+            FormattedText detailsTitle = new FormattedText(
                 "التفاصيل",
                 culture,
                 System.Windows.FlowDirection.RightToLeft,
                 ArialBold,
                 14,
                 System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
-            drawingContext.DrawText(Text2Name, new System.Windows.Point(pagewidht - 10, yOffset));
+            drawingContext.DrawText(detailsTitle, new System.Windows.Point(pagewidht - 10, yOffset));
             //--------------------------
             yOffset += 20;
-            FormattedText d = new FormattedText(
+            FormattedText dashRow = new FormattedText(
                 new string('-', 75),
                 culture,
                  System.Windows.FlowDirection.LeftToRight,
                  ArialRegular,
                 14,
                 System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
-            drawingContext.DrawText(d, new System.Windows.Point(5, yOffset));
+            drawingContext.DrawText(dashRow, new System.Windows.Point(5, yOffset));
             //--------------------------------------
             yOffset += 15;
             FormattedText nameText = new FormattedText(
@@ -768,60 +768,60 @@ namespace ProSale.ItemClass
                 ArialBold,
                 14,
                 System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
             drawingContext.DrawText(nameText, new System.Windows.Point(pagewidht - 10, yOffset));
             //--------------------------                  
             yOffset += 15;
-            drawingContext.DrawText(d, new System.Windows.Point(5, yOffset));
+            drawingContext.DrawText(dashRow, new System.Windows.Point(5, yOffset));
             yOffset += 20;
             //========================================
-            foreach (object d1 in flowLayoutPanel.Items)
+            foreach (object row in listView.Items)
             {
                 // Only ReturnItemTmp rows are drawn; any other items are skipped.
-                if (d1 is ReturnItemTmp ss)
+                if (row is ReturnItemTmp line)
                 {
-                    FormattedText nameText2 = new FormattedText(
-                              ss.Name,
+                    FormattedText itemNameText = new FormattedText(
+                              line.Name,
                                culture,
                               System.Windows.FlowDirection.RightToLeft,
                               ArialBold,
                                14,
                             System.Windows.Media.Brushes.Black,
-                            VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                            VisualTreeHelper.GetDpi(listView).PixelsPerDip
                         );
-                    drawingContext.DrawText(nameText2, new System.Windows.Point(pagewidht - 10, yOffset));
+                    drawingContext.DrawText(itemNameText, new System.Windows.Point(pagewidht - 10, yOffset));
                     yOffset += 20;
 
                     // Row values are shown as given, without a sign. Only the grand total is
                     // marked negative.
-                    string all = $"العدد: {ss.Quantity}   المبلغ: {ss.Price}   الاجمالي: {ss.Total}";
-                    FormattedText nameText1 = new FormattedText(
-                             all,
+                    string itemDetails = $"العدد: {line.Quantity}   المبلغ: {line.Price}   الاجمالي: {line.Total}";
+                    FormattedText itemDetailsText = new FormattedText(
+                             itemDetails,
                                culture,
                               System.Windows.FlowDirection.RightToLeft,
                               ArialRegular,
                                11,
                            System.Windows.Media.Brushes.Black,
-                            VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                            VisualTreeHelper.GetDpi(listView).PixelsPerDip
                         );
 
-                    drawingContext.DrawText(nameText1, new System.Windows.Point(pagewidht - 10, yOffset));
+                    drawingContext.DrawText(itemDetailsText, new System.Windows.Point(pagewidht - 10, yOffset));
                     yOffset += 30;
 
                 }
             }
             // رسم اكسات زائدة لتقطع الخط
-            FormattedText d5 = new FormattedText(
+            FormattedText closingBarRow = new FormattedText(
                 new string('|', 75),
                 culture,
                  System.Windows.FlowDirection.LeftToRight,
                  ArialRegular,
                 14,
                 System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
-            drawingContext.DrawText(d5, new System.Windows.Point(5, yOffset));
+            drawingContext.DrawText(closingBarRow, new System.Windows.Point(5, yOffset));
             //---------------------------------------------------
 
             //---------------------------------
@@ -840,53 +840,53 @@ namespace ProSale.ItemClass
 
             // The minus is written before Total whether or not parsing succeeded. For example,
             // "15000" is drawn as "مبلغ: -15,000".
-            FormattedText Name2 = new FormattedText(
+            FormattedText totalText = new FormattedText(
                 "مبلغ: -" + Total,
                 culture,
                 System.Windows.FlowDirection.RightToLeft,
                 ArialBold,
                 15, System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
-            drawingContext.DrawText(Name2, new System.Windows.Point(pagewidht - 10, yOffset));
+            drawingContext.DrawText(totalText, new System.Windows.Point(pagewidht - 10, yOffset));
             yOffset += 40;
             // This receipt uses the same thank-you line as the sale and purchase receipts.
-            FormattedText purches = new FormattedText(
+            FormattedText thanksText = new FormattedText(
                 "نشكركم على الشراء من محلاتنا",
                 culture,
                 System.Windows.FlowDirection.RightToLeft,
                 ArialBold,
                 18, System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
-            purches.TextAlignment = System.Windows.TextAlignment.Center;
-            drawingContext.DrawText(purches, new System.Windows.Point(pagewidht / 2, yOffset));
+            thanksText.TextAlignment = System.Windows.TextAlignment.Center;
+            drawingContext.DrawText(thanksText, new System.Windows.Point(pagewidht / 2, yOffset));
             yOffset += 30;
             // As on the other receipts, this stamp records the time of printing.
             string dateTimeText = " | " + DateTime.Now.ToString("HH:mm:ss") + " | " + DateTime.Now.ToString("yyyy-M-d");
 
-            FormattedText purches3 = new FormattedText(
+            FormattedText stampText = new FormattedText(
                 dateTimeText,
                 culture,
                 System.Windows.FlowDirection.LeftToRight,
                 ArialRegular,
                 12, System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
-            purches3.TextAlignment = System.Windows.TextAlignment.Center;
-            drawingContext.DrawText(purches3, new System.Windows.Point(pagewidht / 2, yOffset));
+            stampText.TextAlignment = System.Windows.TextAlignment.Center;
+            drawingContext.DrawText(stampText, new System.Windows.Point(pagewidht / 2, yOffset));
 
             yOffset += 20;
-            FormattedText purches1 = new FormattedText(
+            FormattedText endMark = new FormattedText(
                 "- o -",
                 culture,
                 System.Windows.FlowDirection.LeftToRight,
                 ArialRegular,
                 12, System.Windows.Media.Brushes.Black,
-                VisualTreeHelper.GetDpi(flowLayoutPanel).PixelsPerDip
+                VisualTreeHelper.GetDpi(listView).PixelsPerDip
             );
-            purches1.TextAlignment = System.Windows.TextAlignment.Center;
-            drawingContext.DrawText(purches1, new System.Windows.Point(pagewidht / 2, yOffset));
+            endMark.TextAlignment = System.Windows.TextAlignment.Center;
+            drawingContext.DrawText(endMark, new System.Windows.Point(pagewidht / 2, yOffset));
             //============================
 
 

@@ -1,4 +1,4 @@
-using BuniflyClass.CustomControls.RJControls;
+using ProSale.BunifyClass.CustomControls.RJControls;
 using LiteDB;
 using static ProSale.ItemClass.BayGoodes;
 using ProSale.BunifyClass;

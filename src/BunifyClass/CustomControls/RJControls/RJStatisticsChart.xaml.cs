@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
 
-namespace BuniflyClass.CustomControls.RJControls
+namespace ProSale.BunifyClass.CustomControls.RJControls
 {
     public class DailyEntry
     {

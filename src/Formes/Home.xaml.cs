@@ -99,7 +99,7 @@ namespace ProSale.Formes
             mainGrid.Children.Add(page);
         }
 
-        // الحدث الجديد الخاص بمديول الكاشير
+        // الحدث الخاص بمديول الكاشير
         private void b_Casher_Click(object sender, RoutedEventArgs e)
         {
             Casher page = new Casher();

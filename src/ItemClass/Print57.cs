@@ -87,7 +87,6 @@ namespace ProSale.ItemClass
             {
                 double logoWidth = 170;
                 double logoHeight = 50;
-                double logoX = (receiptWidth - logoWidth) / 2;
 
                 // The logo is drawn at a fixed spot with a fixed size of 170 by 50, stretching
                 // images of any other aspect ratio. It starts at y = 1, above the 10-unit top
@@ -322,7 +321,6 @@ namespace ProSale.ItemClass
             {
                 double logoWidth = 170;
                 double logoHeight = 50;
-                double logoX = (receiptWidth - logoWidth) / 2;
 
                 drawingContext.DrawImage(logoImage, new Rect(5, 1, logoWidth, logoHeight));
                 y += logoHeight + 15;
@@ -527,7 +525,6 @@ namespace ProSale.ItemClass
             {
                 double logoWidth = 170;
                 double logoHeight = 50;
-                double logoX = (receiptWidth - logoWidth) / 2;
 
                 drawingContext.DrawImage(logoImage, new Rect(5, 1, logoWidth, logoHeight));
                 y += logoHeight + 15;
